@@ -1,0 +1,10 @@
+namespace Assets.Code.View.GameFlowControll.States
+{
+    class TransitionState
+    {
+        public TransitionState()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Cubic.Core
+{
+    public enum EValueRelation
+    {
+        Equal,
+        Less,
+        Greater
+    }
+}

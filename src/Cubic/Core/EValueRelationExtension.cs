@@ -1,0 +1,19 @@
+namespace Cubic.Core
+{
+    // Collection of helpers to work with ValueRelation enum
+    public static class EValueRelationExtension
+    {
+        /// <summary>
+        /// Any relation other than Greater or Less falls back to exact float equality.
+        /// </summary>
+        public static bool Compare(this EValueRelation realtion, float val1, float val2)
+        {
+            if (realtion == EValueRelation.Greater)
+                return (val1 > val2);
+            else if (realtion == EValueRelation.Less)
+                return (val1 < val2);
+            else
+                return (val1 == val2);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using Zalronex.Core;
+using Zalronex.HexTactics.View;
+using Zalronex.HexTactics.Core;
+
+public class GameEventTutorialTurn4 : GameEvent
+{
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using Zalronex.Core;
+using Zalronex.HexTactics.Core;
+using Zalronex.HexTactics.View;
+
+    /// <summary>
+    /// Uses only the base step behaviour.
+    /// </summary>
+    public class StepSelectLevelUp : GameEventTutorialStep
+    {
+    }

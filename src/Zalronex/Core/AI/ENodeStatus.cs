@@ -1,0 +1,8 @@
+namespace Zalronex.Core.AI
+{
+    public enum ENodeStatus
+    {
+        Success,
+        Fail
+    }
+}

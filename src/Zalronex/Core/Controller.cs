@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Zalronex.Core
+{
+    public struct Controller
+    {
+        public EControllSchema Schema;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Zalronex.Core.Localization
+{
+    public enum ELocalizationDataSource
+    {
+        TextAssetReference,
+        Resource,
+        Bundle
+    }
+}

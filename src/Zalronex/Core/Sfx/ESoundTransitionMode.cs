@@ -1,0 +1,8 @@
+namespace Zalronex.Core.Sfx
+{
+    public enum ESoundTransitionMode
+    {
+        Instant,
+        Smooth
+    }
+}
