@@ -21,9 +21,9 @@ using Zalronex.HexTactics.View;
         // Start is called before the first frame update
         void Start()
         {
-            // The event is marked active on Start; nothing shown here starts WaitAndGoOn.
+            // The event is marked active on Start, and the banner's wait starts with it.
             active = true;
-            
+            waitAndGo = StartCoroutine(WaitAndGoOn());
         }
 
         IEnumerator WaitAndGoOn()

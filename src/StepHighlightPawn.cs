@@ -18,7 +18,7 @@ using Zalronex.HexTactics.View;
 
             if (locationView == null)
             {
-                locationView = tutorialEvent.FindLocationView(LocationIDPawn);
+                locationView = bz.FindLocationView(LocationIDPawn);
             }
             locationView.SetTutorialIndicator(true);
         }
@@ -45,7 +45,7 @@ using Zalronex.HexTactics.View;
 
             if (locationView.LocationId == LocationIDPawn)
             {
-                tutorialEvent.SetCurrentStep(nextStep);
+                bz.SetCurrentStep(nextStep);
             }
 
             return true;

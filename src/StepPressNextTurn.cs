@@ -20,7 +20,7 @@ using Zalronex.HexTactics.View;
             
             base.OnPass();
             // Advances after the base pass handling has run.
-            tutorialEvent.SetCurrentStep(nextStep);
+            bz.SetCurrentStep(nextStep);
         }
 
         public override bool TryToPass()

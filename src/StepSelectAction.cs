@@ -42,11 +42,11 @@ using Zalronex.HexTactics.View;
             if (action.Action != ActionToSelect)
             {
                 // A command other than the expected one sends the tutorial back one step.
-                tutorialEvent.SetCurrentStep(prevStep);
+                bz.SetCurrentStep(prevStep);
             }
             else
             {
-                tutorialEvent.SetCurrentStep(nextStep);
+                bz.SetCurrentStep(nextStep);
             }
         }
     }

@@ -20,7 +20,7 @@ using Zalronex.HexTactics.View;
 
             if (locationView.LocationId == LocationIDPawn)
             {
-                tutorialEvent.SetCurrentStep(nextStep);
+                bz.SetCurrentStep(nextStep);
                 return true;
             }
             else

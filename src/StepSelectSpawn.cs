@@ -24,11 +24,11 @@ using Zalronex.HexTactics.Core;
             if (action.Action != EPlayerAction.Spawn)
             {
                 // A non-spawn command sends the tutorial back one step.
-                tutorialEvent.SetCurrentStep(prevStep);
+                bz.SetCurrentStep(prevStep);
             }
             else
             {
-                tutorialEvent.SetCurrentStep(nextStep);
+                bz.SetCurrentStep(nextStep);
             }
         }
     }

@@ -17,7 +17,7 @@ public class StepSpawnPawn2 : GameEventTutorialStep
 
         if (locationView == null)
         {
-            locationView = tutorialEvent.FindLocationView(SpawnLocationID);
+            locationView = bz.FindLocationView(SpawnLocationID);
         }
         // Throws if SpawnLocationID matches no cell.
         locationView.SetTutorialIndicator(true);
@@ -58,6 +58,6 @@ public class StepSpawnPawn2 : GameEventTutorialStep
             return;
         }
 
-        tutorialEvent.SetCurrentStep(nextStep);
+        bz.SetCurrentStep(nextStep);
     }
 }

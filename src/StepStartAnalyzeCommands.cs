@@ -33,7 +33,7 @@ using Zalronex.HexTactics.View;
             {
                 if (locationView == null)
                 {
-                    locationView = tutorialEvent.FindLocationView(LocationToHighlightID);
+                    locationView = bz.FindLocationView(LocationToHighlightID);
                 }
                 locationView.SetTutorialIndicator(true);
             }
@@ -54,7 +54,7 @@ using Zalronex.HexTactics.View;
 
             showInfo = null;
 
-            tutorialEvent.SetCurrentStep(nextStep);
+            bz.SetCurrentStep(nextStep);
             yield return null;
         }
     }

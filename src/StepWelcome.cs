@@ -26,10 +26,10 @@ using Zalronex.HexTactics.View;
             yield return new WaitForSeconds(ShowInfoDuration);
             // Both banner sprites are cleared before advancing, so the next step starts with no
             // image.
-            tutorialEvent.SetTutorialInfoMiddleSprite(null);
-            tutorialEvent.SetTutorialInfoBottomSprite(null);
+            bz.SetTutorialInfoMiddleSprite(null);
+            bz.SetTutorialInfoBottomSprite(null);
             waitAndGoOn = null;
-            tutorialEvent.SetCurrentStep(nextStep);
+            bz.SetCurrentStep(nextStep);
             yield return null;
         }
 

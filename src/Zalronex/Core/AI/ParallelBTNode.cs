@@ -36,6 +36,7 @@ namespace Zalronex.Core.AI
 		public override void ActivateNode()
 		{
 			base.ActivateNode();
+			m_ChildCompleted.SetAll(false);
 
 			for(int i = 0;i < Children.Count; ++i)
 			{

@@ -101,7 +101,7 @@ namespace Zalronex.Core.Localization
             // previous translation table.
             CurrentLanguage = language;
             CSVFile file = null;
-            if(m_DatSource == ELocalizationDataSource.Resources)
+            if(m_DatSource == ELocalizationDataSource.Resource)
             {
                 var localizationData = FindLocalizationData(language);
                 if (localizationData != null)

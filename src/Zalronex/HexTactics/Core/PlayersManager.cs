@@ -41,9 +41,9 @@ namespace Zalronex.HexTactics.Core
                     Unit u = m_Game.GameWorld.CreatePawn<Unit>();
                     m_Game.GameWorld.Locations[unitDef.LocationId].AddPawn(u, m_Game.GameWorld);
 
-                    // createPending is true only here, for freshly created units; Clone and TrimTo
+                    // sort is true only here, for freshly created units; Clone and TrimTo
                     // re-add units that already exist and pass false.
-                    p.AddUnit(u, createPending: true);
+                    p.AddUnit(u, sort: true);
                     u.Level = unitDef.Level;
                     u.IsActive = unitDef.IsActive;
                     u.Health = unitDef.Health;
@@ -125,7 +125,7 @@ namespace Zalronex.HexTactics.Core
                 {
                     Unit unit = p.Units[j];
                     Unit clonedUnit = game.GameWorld.GetPawn<Unit>(unit.PawnId);
-                    pClone.AddUnit(clonedUnit, createPending: false);
+                    pClone.AddUnit(clonedUnit, sort: false);
                 }
                 // Units are re-sorted after re-adding, so their order does not depend on the
                 // source player's list order.
@@ -170,7 +170,7 @@ namespace Zalronex.HexTactics.Core
                     Unit unit = pSrc.Units[j];
 
                     Unit resolvedUnitFromParent = m_Game.GameWorld.GetPawn<Unit>(unit.PawnId);
-                    pTarget.AddUnit(resolvedUnitFromParent, createPending: false);
+                    pTarget.AddUnit(resolvedUnitFromParent, sort: false);
                 } 
 
                 pTarget.SortUnits();

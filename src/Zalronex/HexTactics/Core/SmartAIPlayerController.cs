@@ -507,6 +507,9 @@ namespace Zalronex.HexTactics.Core {
 			if (!hasResult) {
 				minimalValue = GameEvaluationFunction.CalculateValue(parentGame, aiPlayerId, opponentChoices.Count);
 			}
+			if (gameLeaf != null) {
+				m_GameInstancePool.GiveBack(gameLeaf);
+			}
 
 			return minimalValue;
 		}

@@ -194,6 +194,18 @@ namespace Zalronex.HexTactics.View
 
 		void UpdateEvents()
 		{
+			// An event that set itself to be removed leaves the pool; its OnRemove hands over to the
+			// next event, which becomes the current one.
+			GameEvent removed = gameEvents.Find(e => e.toRemove);
+			if (removed)
+			{
+				gameEvents.Remove(removed);
+				removed.OnRemove();
+				if (currentGameEvent == removed)
+				{
+					currentGameEvent = gameEvents.Find(e => e.Active);
+				}
+			}
 		}
 
 		GameEventTutorialStep CurrentGameEventStep {

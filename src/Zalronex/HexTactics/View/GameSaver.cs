@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using Zalronex.HexTactics.Core;
-using Zalronex.Core.PortablePlayerPrefs;
+using static Zalronex.Core.PortablePlayerPrefs;
 
 namespace Zalronex.HexTactics.View
 {

@@ -111,11 +111,9 @@ namespace Zalronex.HexTactics.View
                 newSelection = hit.transform.GetComponent<LocationView>();
             }
 
-            // Leaving the board drops the hover, but RemoveSelection keeps a location that is
-            // already marked Selected.
+            // Off the board the pointer leaves the cursor where it is, so the pad can move it.
             if (newSelection == null)
             {
-                RemoveSelection();
                 return;
             }
 

@@ -52,10 +52,10 @@ namespace Zalronex.HexTactics.View
         // -----------------------------------------------------------------
         private void HandlePlayGameRequested(GameRunnerSettings settings)
         {
-            // Only EASY maps to the easy AI. NORMAL, DEBUG and RANDOM all get the brutal
+            // Only EASY maps to the easy AI. NORMAL, DEBUG and RANDOM all get the normal
             // controller.
             EPlayerControllerType aiController = m_MainMenuState.m_SinglePlayerMode == MainMenu_SinglePlayerState.ESingleMode.EASY ?
-                EPlayerControllerType.CampaignEasyController : EPlayerControllerType.CampaignBrutalController;
+                EPlayerControllerType.EasyAI : EPlayerControllerType.NormalAI;
 
             // Player id 0 puts the human on Player1; any other value puts the human on Player2.
             if (Singleton<GlobalGameController>.GetInstance().m_CampaignPlayerId == 0)

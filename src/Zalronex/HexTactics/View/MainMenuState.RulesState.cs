@@ -38,6 +38,8 @@ namespace Zalronex.HexTactics.View
         {
             var rulesMenuPanel = panel as RulesManuUIPanel;
             m_EventBinder.Bind(rulesMenuPanel.OnBackRequested, HandleBackRequested);
+            m_EventBinder.Bind(rulesMenuPanel.OnRulebookRequested, HandleRulebookRequested);
+            m_EventBinder.Bind(rulesMenuPanel.OnTutorialRequested, HandleTutorialRequested);
         }
 
         // -----------------------------------------------------------------

@@ -77,7 +77,7 @@ namespace Zalronex.HexTactics.View
             else
             {
 
-                Singleton<InputManager>.GetInstance().CallControlApplet(clearInput: true);
+                Singleton<InputManager>.GetInstance().CallControlApplet(true);
             }
         }
 
@@ -94,7 +94,7 @@ namespace Zalronex.HexTactics.View
         public void UI_Singleplayer()
         {
             // Single player starts only when CallControlApplet returns true.
-            if(Singleton<InputManager>.GetInstance().CallControlApplet(clearInput: true))
+            if(Singleton<InputManager>.GetInstance().CallControlApplet(true))
             {
                 this.OnSinglePlayerRequested.Invoke();
             }

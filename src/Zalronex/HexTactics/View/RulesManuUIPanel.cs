@@ -18,6 +18,8 @@ namespace Zalronex.HexTactics.View
         public String[] titles;
 
         public Event OnBackRequested = new Event();
+        public Event OnRulebookRequested = new Event();
+        public Event OnTutorialRequested = new Event();
 
         public Button nextButton;
         public Button previousButton;
@@ -35,6 +37,16 @@ namespace Zalronex.HexTactics.View
             // Going back resets to the first page so the next visit opens there.
             showPage(0);
             OnBackRequested.Invoke();
+        }
+
+        public void UI_RulebookClicked()
+        {
+            OnRulebookRequested.Invoke();
+        }
+
+        public void UI_TutorialClicked()
+        {
+            OnTutorialRequested.Invoke();
         }
 
         protected override void ReturnToPreviousMenu()

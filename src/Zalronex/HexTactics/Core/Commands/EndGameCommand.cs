@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Unity.IL2CPP.CompilerServices;
 using Zalronex.Core;
-using Zalronex.Core.PortablePlayerPrefs;
+using static Zalronex.Core.PortablePlayerPrefs;
 using Zalronex.HexTactics.View;
 
 namespace Zalronex.HexTactics.Core.Commands
@@ -33,7 +33,7 @@ namespace Zalronex.HexTactics.Core.Commands
             }
 
             game.GameEnded(endGameResults);
-            game.Events.OnGameEnded(endGameResults);
+            game.Events.OnGameEnded.Invoke(endGameResults);
         }
 
         private void SaveCampaignWin()

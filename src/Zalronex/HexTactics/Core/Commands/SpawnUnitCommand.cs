@@ -27,7 +27,7 @@ namespace Zalronex.HexTactics.Core.Commands
             // Level is set after AddUnit so new units always start at 1 whatever AddUnit does.
             unit.Level = 1;
             game.GameWorld.InvokePawnAdded(m_Location, unit);
-            game.Events.OnUnitSpawned(unit);
+            game.Events.OnUnitSpawned.Invoke(unit);
         }
 		
         public static SpawnUnitCommand GetInstance(Location location, Player owner)

@@ -1,0 +1,82 @@
+using System.Collections.Generic;
+using System.IO;
+using HexTactics.Host;
+using Xunit;
+
+namespace HexTactics.Tests
+{
+	/// <summary>
+	/// The host started as `dotnet run --project host` starts it, fed typed commands.
+	/// </summary>
+	[Collection("Engine")]
+	public class MenuTests
+	{
+		/// <summary>Runs the commands through Program.Run; returns what each command printed.</summary>
+		static List<string> Run(params string[] commands)
+		{
+			var output = new StringWriter();
+			var printed = new List<string>();
+			int start = 0;
+			Program.Run(new Script(commands, () =>
+			{
+				var all = output.ToString();
+				printed.Add(all.Substring(start));
+				start = all.Length;
+			}), output);
+			return printed.GetRange(1, commands.Length);
+		}
+
+		/// <summary>Hands out the commands one line at a time, marking where each one's output begins.</summary>
+		class Script : TextReader
+		{
+			readonly Queue<string> m_Lines;
+			readonly System.Action m_OnRead;
+
+			public Script(string[] lines, System.Action onRead)
+			{
+				m_Lines = new Queue<string>(lines);
+				m_OnRead = onRead;
+			}
+
+			public override string ReadLine()
+			{
+				m_OnRead();
+				return m_Lines.Count == 0 ? null : m_Lines.Dequeue();
+			}
+		}
+
+		[Fact]
+		public void MainMenuLeadsToTheCampaignPanel()
+		{
+			var o = Run("show", "click SinglePlayer", "show", "click Easy", "show");
+			Assert.StartsWith("== MainMenu", o[0]);
+			Assert.Contains("[SinglePlayer] SINGLE PLAYER", o[0]);
+			Assert.Equal("", o[1]);
+			Assert.Contains("== SinglePlayerMenu", o[2]);
+			Assert.DoesNotContain("== MainMenu", o[2]);
+			Assert.Contains("[Easy] EASY", o[2]);
+			Assert.Contains("== CampaignPanel", o[4]);
+			Assert.Contains("SINGLE PLAYER - EASY", o[4]);
+			Assert.Contains("[Play] LEVEL 1 Red", o[4]);
+			Assert.Contains("LOCKED", o[4]);
+		}
+
+		[Fact]
+		public void RulesPagesRuleBookAndTutorialPagesComeBackToTheirMenus()
+		{
+			var o = Run("click Rules", "show", "click Next", "axis AxisHorizontal_p0 1", "axis AxisHorizontal_p0 0", "show",
+				"click RuleBook", "show", "click Back", "click TutorialPages", "axis AxisHorizontal_p0 1", "axis AxisHorizontal_p0 0",
+				"show", "press Cancel_p0", "show", "click Back", "show");
+			Assert.Contains("== RulesMenu\n  THE GOAL\n", o[1]);
+			Assert.DoesNotContain("[Previous]", o[1]);
+			Assert.Contains("  ENERGY\n", o[5]);
+			Assert.Contains("[Previous]", o[5]);
+			Assert.Contains("== RuleBookPanel\n  RULE BOOK\n", o[7]);
+			Assert.Contains("WINNING: attack the enemy HQ", o[7]);
+			Assert.Contains("== TutorialPanel\n  SPAWN\n  2/8\n", o[12]);
+			Assert.Contains("== RulesMenu\n  ENERGY\n", o[14]);
+			Assert.Contains("== MainMenu", o[16]);
+			Assert.DoesNotContain("RulesMenu", o[16]);
+		}
+	}
+}
