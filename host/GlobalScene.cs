@@ -24,6 +24,7 @@ namespace HexTactics.Host
 			EngineHost.RegisterScene("GlobalScene", GlobalScene.Build);
 			EngineHost.RegisterScene(GameConsts.MainMenuScene, GlobalScene.BuildMainMenu);
 			WorldScenes.Register();
+			TutorialScene.Register();
 		}
 	}
 
@@ -111,6 +112,7 @@ namespace HexTactics.Host
 			BuildRuleBook(ui.transform);
 			BuildTutorial(ui.transform);
 			WorldScenes.BuildGamePanels(ui.transform);
+			SceneExtras.DecorateMenuButtons(ui.transform);
 			var panels = new List<UIPanel>();
 			foreach (Transform c in ui.transform)
 			{

@@ -45,6 +45,7 @@ namespace HexTactics.Host
 			if (UnityEngine.Object.FindObjectOfType<GameRunner>() != null)
 			{
 				WorldScenes.ShowBoard(output);
+				TutorialScene.Show(output);
 			}
 		}
 

@@ -189,6 +189,7 @@ namespace HexTactics.Host
 				extent = Mathf.Max(extent, Mathf.Max(Mathf.Abs(p.z), Mathf.Abs(p.x) * Screen.height / Screen.width));
 			}
 			cam.orthographicSize = extent + 1f;
+			SceneExtras.DecorateWorld(cam);
 			return gen;
 		}
 
@@ -421,6 +422,7 @@ namespace HexTactics.Host
 			hud.cancelButton2 = SceneKit.Obj("Deselect2", turnState.transform);
 			hud.cancelButton2.SetActive(false);
 			GlobalScene.Btn(t, "Menu", "MENU", hud.UI_Exit);
+			TutorialScene.BuildHud(hud);
 		}
 
 		static void BuildLeaveConfirm(Transform uiRoot)
@@ -525,7 +527,9 @@ namespace HexTactics.Host
 				w.WriteLine("hud: the game is starting");
 				return;
 			}
-			w.WriteLine("hud: " + s_TurnLabel.text + " (player " + (game.TurnsManager.ActivePlayer.PlayerId + 1) + ")");
+			// Input counts only once the game asks the human for a choice (not during the turn change).
+			w.WriteLine("hud: " + s_TurnLabel.text + " (player " + (game.TurnsManager.ActivePlayer.PlayerId + 1) + ")"
+				+ (game.GameResults != null ? ", game over" : human != null && human.IsActive() ? ", waiting for your move" : ""));
 			for (int i = 0; i < 2; i++)
 			{
 				w.WriteLine("  player " + (i + 1) + " " + s_PlayerNames[i].text + ": energy " + s_Energy[i].text + " (" + s_EnergyToCollect[i].text + " next turn)");

@@ -6,12 +6,14 @@ using System.Text.RegularExpressions;
 using Cubic.Core;
 using HexTactics.Host;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using Zalronex.Core;
 using Zalronex.Core.AI;
 using Zalronex.Core.Localization;
 using Zalronex.Core.Sfx;
+using View = Zalronex.HexTactics.View;
 
 namespace HexTactics.Tests
 {
@@ -25,9 +27,12 @@ namespace HexTactics.Tests
 	{
 		readonly TextWriter m_Out = Console.Out;
 		readonly StringWriter m_Log = new StringWriter();
+		readonly string m_PrefsDir = Path.Combine(Path.GetTempPath(), "hextactics-lib-" + Guid.NewGuid().ToString("N"));
+		readonly string m_OldPrefsDir = Environment.GetEnvironmentVariable("HEXTACTICS_PREFS_DIR");
 
 		public LibraryTests()
 		{
+			Environment.SetEnvironmentVariable("HEXTACTICS_PREFS_DIR", m_PrefsDir);
 			EngineHost.Reset();
 			Console.SetOut(m_Log);
 		}
@@ -36,6 +41,11 @@ namespace HexTactics.Tests
 		{
 			EngineHost.Reset();
 			Console.SetOut(m_Out);
+			Environment.SetEnvironmentVariable("HEXTACTICS_PREFS_DIR", m_OldPrefsDir);
+			if (Directory.Exists(m_PrefsDir))
+			{
+				Directory.Delete(m_PrefsDir, true);
+			}
 		}
 
 		/// <summary>The engine logs what its messages and coroutines throw; none of that may happen here.</summary>
@@ -448,6 +458,84 @@ namespace HexTactics.Tests
 			Assert.True(EValueRelation.Less.Compare(1f, 2f));
 			Assert.False(EValueRelation.Greater.Compare(1f, 2f));
 			Assert.True(EValueRelation.Equal.Compare(2f, 2f));
+			NoErrors();
+		}
+
+		// ---- scene-only components in the host's scenes (host/SceneExtras.cs) ----
+
+		static T Named<T>(string name) where T : Component
+		{
+			return EngineHost.AllObjects.First(o => o.name == name && o.GetComponent<T>() != null).GetComponent<T>();
+		}
+
+		static void Swipe(float dx)
+		{
+			Input.SetMousePosition(new Vector3(640, 360, 0));
+			Input.SetMouseButton(0, true);
+			for (int i = 1; i <= 3; i++)
+			{
+				EngineHost.Frame();
+				Input.SetMousePosition(new Vector3(640 + dx * i / 3, 360, 0));
+			}
+			EngineHost.Frame();
+			Input.SetMouseButton(0, false);
+			EngineHost.RunFor(1f);
+		}
+
+		[Fact]
+		public void SceneExtras_ButtonsSoundCampaignPagesFollowADragAndTheWorldCameraFits()
+		{
+			Scenes.RegisterAll();
+			UnityEngine.SceneManagement.SceneManager.LoadScene(View.GameConsts.MainMenuScene);
+			EngineHost.RunFor(3f);
+			AudioSource selected = Named<AudioSource>(SoundEvent.UI_BUTTON_SELECTED);
+			selected.Stop();
+			Button rules = Named<Button>("Rules");
+			rules.Select();
+			Assert.True(selected.isPlaying);
+			rules.GetComponent<ButtonSounds>().OnPointerExit();
+			Assert.Null(EventSystem.current.currentSelectedGameObject);
+
+			Assert.Null(ScreenDump.Click("SinglePlayer"));
+			EngineHost.RunFor(0.5f);
+			Assert.Null(ScreenDump.Click("Easy"));
+			EngineHost.RunFor(1f);
+			var pages = (RectTransform)Named<View.CampaignPanelUI>(nameof(View.EPanelId.CampaignPanel)).transform.Find("Pages");
+			RectTransform page1 = Named<RectTransform>("Page_1");
+			// A slow drag: the pages follow the pointer sideways only, then ease back when let go.
+			Input.SetMousePosition(new Vector3(800, 360, 0));
+			Input.SetMouseButton(0, true);
+			for (int i = 1; i <= 10; i++)
+			{
+				EngineHost.Frame();
+				Input.SetMousePosition(new Vector3(800 - 20 * i, 360 + i, 0));
+			}
+			EngineHost.Frame();
+			Assert.Equal(new Vector2(-200, 0), pages.offsetMin);
+			Input.SetMouseButton(0, false);
+			EngineHost.RunFor(0.6f);
+			Assert.Equal(Vector2.zero, pages.offsetMin);
+			Assert.Equal(0f, page1.offsetMin.x);
+			// A quick swipe to the left turns to the next page, one to the right back.
+			Swipe(-450);
+			Assert.Equal(-1280f, page1.offsetMin.x);
+			Swipe(450);
+			Assert.Equal(0f, page1.offsetMin.x);
+
+			// The loading screen's text blinks on the way to the first level's world, where the camera's
+			// anti-aliasing is off and the pads' readout runs.
+			Assert.Null(ScreenDump.Click("Play"));
+			Text loading = Named<Text>("Loading");
+			float faintest = 1f;
+			for (int i = 0; i < 120; i++)
+			{
+				EngineHost.Frame();
+				faintest = Mathf.Min(faintest, loading.color.a);
+			}
+			Assert.InRange(faintest, 0.19f, 0.5f);
+			Assert.False(Camera.main.GetComponent<UnityStandardAssets.ImageEffects.Antialiasing>().enabled);
+			Assert.True(Camera.main.GetComponent<UnityStandardAssets.ImageEffects.Bloom>().enabled);
+			Assert.EndsWith("LBS : \n", Named<Text>("GameStatsDebug").text);
 			NoErrors();
 		}
 	}

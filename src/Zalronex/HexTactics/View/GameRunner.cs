@@ -63,6 +63,16 @@ namespace Zalronex.HexTactics.View
 			GameStats.GetInstance().Reset();
 
 			m_Game.SetupFromDefinition(gameDefinition);
+
+			// The definition brings back the board, energies and the player to move; the saved costs
+			// follow in AvailableActions order.
+			if (s_Settings != null && s_Settings.GameSave != null)
+			{
+				for (int i = 0; i < s_Settings.GameSave.ActionsCosts.Length; i++)
+				{
+					m_Game.PlayerActionsManager.Actions[(int)m_Game.PlayerActionsManager.AvailableActions[i]].Cost = s_Settings.GameSave.ActionsCosts[i];
+				}
+			}
 			
 			// Short waits give the scene a frame budget between building the model, the view and
 			// starting play.

@@ -55,6 +55,8 @@ namespace Zalronex.HexTactics.View
 
         public void UI_LeaveGame()
         {
+            // Saved while the world is still open, so Continue can bring this match back.
+            GameSaver.SaveGameState();
             // Invoked before UnBindAll so the bound BackToMenuFromGame still runs.
             OnLeaveRequested.Invoke();
             binder.UnBindAll();

@@ -64,6 +64,7 @@ namespace Zalronex.HexTactics.View
 
         public void SetContinueEnebled(bool enabled)
         {
+            m_ContinueButton.SetActive(enabled);
         }
 
         protected override void ReturnToPreviousMenu()

@@ -1,0 +1,257 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using HexTactics.Host;
+using UnityEngine;
+using Xunit;
+using Zalronex.Core;
+using Zalronex.HexTactics.Core;
+using Zalronex.HexTactics.View;
+
+namespace HexTactics.Tests
+{
+	/// <summary>
+	/// Games played from the menus through the host, as a player types the commands; the scripts look at
+	/// the board between commands, as the player looks at the screen.
+	/// </summary>
+	[Collection("Engine")]
+	public class PlayTests : IDisposable
+	{
+		readonly string m_PrefsDir = Path.Combine(Path.GetTempPath(), "hextactics-play-" + Guid.NewGuid().ToString("N"));
+		readonly string m_OldPrefsDir = Environment.GetEnvironmentVariable("HEXTACTICS_PREFS_DIR");
+		readonly StringWriter m_Screen = new StringWriter();
+		int m_Seen;
+
+		public PlayTests()
+		{
+			Environment.SetEnvironmentVariable("HEXTACTICS_PREFS_DIR", m_PrefsDir);
+		}
+
+		public void Dispose()
+		{
+			Environment.SetEnvironmentVariable("HEXTACTICS_PREFS_DIR", m_OldPrefsDir);
+			if (Directory.Exists(m_PrefsDir))
+			{
+				Directory.Delete(m_PrefsDir, true);
+			}
+		}
+
+		/// <summary>Starts the host and types the script's commands; the script runs on between commands.</summary>
+		void Play(IEnumerable<string> script)
+		{
+			using (var commands = script.GetEnumerator())
+			{
+				Program.Run(new Typist(() => commands.MoveNext() ? commands.Current : null), m_Screen);
+			}
+		}
+
+		/// <summary>What the host printed since the last look.</summary>
+		string Screen()
+		{
+			string all = m_Screen.ToString(), news = all.Substring(m_Seen);
+			m_Seen = all.Length;
+			return news;
+		}
+
+		sealed class Typist : TextReader
+		{
+			readonly Func<string> m_Next;
+			public Typist(Func<string> next) { m_Next = next; }
+			public override string ReadLine() { return m_Next(); }
+		}
+
+		static Game Game { get { return GameRunner.GetInstance().Game; } }
+
+		/// <summary>Waits out the other side's turns and plays the human's until the game has a result.</summary>
+		static IEnumerable<string> PlayToTheEnd()
+		{
+			for (int i = 0; i < 300 && Game.GameResults == null; i++)
+			{
+				var human = GameRunner.GetInstance().GetActivePlayerUnityController();
+				if (human == null || !human.IsActive())
+				{
+					yield return "wait 1";
+					continue;
+				}
+				var choice = Pick(human.PlayerController.Player, human.Choices);
+				if (choice == null)
+				{
+					yield return "hold Pass_p0 1";
+					continue;
+				}
+				yield return "tap " + choice.Value.Unit;
+				yield return "click " + choice.Value.Action;
+				yield return "tap " + choice.Value.Target;
+			}
+		}
+
+		/// <summary>
+		/// The human's plain plan: take the enemy HQ, else strike or stop a unit next to the own HQ, else kill
+		/// what it can, else spawn closest to the enemy HQ (no further than the unit stands).
+		/// </summary>
+		static (int Unit, EPlayerAction Action, int Target)? Pick(Player me, List<TurnChoice> choices)
+		{
+			Game game = me.Game;
+			Player enemy = game.PlayersManager.GetOtherPlayer(me.PlayerId);
+			Func<int, float> toEnemy = id => (GameRunner.GetInstance().World.FindLocation(id).transform.position - GameRunner.GetInstance().World.FindLocation(enemy.HQ.Location.LocationId).transform.position).magnitude;
+			Func<TurnChoice, Unit> src = c => game.GameWorld.GetPawn<Unit>(c.SourceUnit);
+			Func<TurnChoice, BasePawn> dst = c => game.GameWorld.PawnsInLocations[c.Target];
+			Func<TurnChoice, bool> foe = c => dst(c) is Unit u && u.Owner != me;
+			Func<TurnChoice, bool> atHome = c => foe(c) && ((Unit)dst(c)).Location.Neighbours.Contains(me.HQ.Location);
+			var best = choices.FirstOrDefault(c => c.Action == EPlayerAction.Attack && dst(c) is PlayerHQ)
+				?? choices.FirstOrDefault(c => c.Action == EPlayerAction.Attack && atHome(c))
+				?? choices.FirstOrDefault(c => c.Action == EPlayerAction.Disable && atHome(c))
+				?? choices.FirstOrDefault(c => c.Action == EPlayerAction.Attack && foe(c) && src(c).Level >= ((Unit)dst(c)).Health)
+				?? choices.Where(c => c.Action == EPlayerAction.Spawn && toEnemy(c.Target) <= toEnemy(src(c).Location.LocationId))
+					.OrderBy(c => toEnemy(c.Target)).FirstOrDefault();
+			return best == null ? ((int, EPlayerAction, int)?)null : (src(best).Location.LocationId, best.Action, best.Target);
+		}
+
+		[Fact]
+		public void CampaignWinUnlocksTheNextLevelAndNextLevelStartsIt()
+		{
+			string results = null, next = null;
+			Play(Script());
+			IEnumerable<string> Script()
+			{
+				yield return "click SinglePlayer";
+				yield return "click Easy";
+				yield return "click Play";
+				foreach (var c in PlayToTheEnd())
+				{
+					yield return c;
+				}
+				yield return "wait 4";
+				Screen();
+				yield return "show";
+				results = Screen();
+				yield return "click NextLevel";
+				yield return "wait 2";
+				yield return "show";
+				next = Screen();
+			}
+
+			Assert.Contains("== GameResultsPanel\n  RED\n  WINS AGAINST\n  BLUE\n", results);
+			Assert.Contains("[NextLevel] NEXT LEVEL", results);
+			Assert.Equal("1", PlayerPrefs.GetString("LastUnlockedLevel"));
+			Assert.Contains("board (GridCampaign_2)", next);
+			Assert.Equal(1, Singleton<GlobalGameController>.GetInstance().m_CampaignLevelIndex);
+		}
+
+		[Fact]
+		public void TwoBotsPlayEachOtherToAResult()
+		{
+			string results = null;
+			Play(Script());
+			IEnumerable<string> Script()
+			{
+				yield return "click SinglePlayer";
+				yield return "click Debug";
+				yield return "click Play";
+				for (int i = 0; i < 60 && Game.GameResults == null; i++)
+				{
+					yield return "wait 5";
+				}
+				yield return "wait 4";
+				Screen();
+				yield return "show";
+				results = Screen();
+			}
+
+			Player winner = Game.GameResults.WinningPlayer;
+			Assert.Contains(winner.Units, u => u.Location.Neighbours.Contains(Game.PlayersManager.GetOtherPlayer(winner.PlayerId).HQ.Location));
+			Assert.Contains("== GameResultsPanel\n  " + (winner.PlayerId == 0 ? "RED" : "BLUE") + "\n  WINS AGAINST\n", results);
+			Assert.Contains("ROUNDS\n  " + GameStats.GetInstance().m_Turns + "\n", results);
+			Assert.Contains("ACTIONS\n  " + GameStats.GetInstance().m_Actions[winner.PlayerId] + "\n", results);
+		}
+
+		[Fact]
+		public void VersusHandsTheTurnOverBetweenThePads()
+		{
+			var seen = new List<string>();
+			Play(Script());
+			IEnumerable<string> Script()
+			{
+				yield return "click Multiplayer";
+				yield return "click Play";
+				yield return "wait 2";
+				foreach (var c in new[] { "press Accept_p1", "press Accept_p0", "press Cancel_p0", "hold Pass_p0 1", "hold Pass_p0 1", "press Accept_p1" })
+				{
+					yield return c;
+					Screen();
+					yield return "show";
+					seen.Add(Screen());
+				}
+			}
+
+			Assert.Contains("hud: RED TURN (player 1)", seen[0]);
+			Assert.DoesNotContain("unit at", seen[0]);
+			Assert.Contains("unit at 102 selected", seen[1]);
+			Assert.DoesNotContain("unit at", seen[2]);
+			Assert.Contains("hud: BLUE TURN (player 2)", seen[3]);
+			Assert.Contains("hud: BLUE TURN (player 2)", seen[4]);
+			Assert.Contains("unit at 502 selected", seen[5]);
+		}
+
+		[Fact]
+		public void RestartReloadsTheSameWorldAfresh()
+		{
+			string before = null, after = null;
+			Play(Script());
+			IEnumerable<string> Script()
+			{
+				yield return "click SinglePlayer";
+				yield return "click Easy";
+				yield return "click Play";
+				yield return "wait 2";
+				yield return "tap 101";
+				yield return "click Spawn";
+				yield return "tap 102";
+				yield return "press Exit_p0";
+				Screen();
+				yield return "show";
+				before = Screen();
+				yield return "click RestartGame";
+				yield return "wait 2";
+				yield return "show";
+				after = Screen();
+			}
+
+			Assert.Contains("== LeaveGameConfirm", before);
+			Assert.Contains("102: player 1's unit", before);
+			Assert.Contains("board (GridCampaign_1)", after);
+			Assert.DoesNotContain("LeaveGameConfirm", after);
+			Assert.DoesNotContain("102: player 1's unit", after);
+			Assert.Contains("player 1 PLAYER: energy 3 (+2 next turn)", after);
+		}
+
+		[Fact]
+		public void LeaveAsksFirstThenReturnsToTheCampaignScreen()
+		{
+			var seen = new List<string>();
+			Play(Script());
+			IEnumerable<string> Script()
+			{
+				yield return "click SinglePlayer";
+				yield return "click Easy";
+				yield return "click Play";
+				yield return "wait 2";
+				foreach (var c in new[] { "press Exit_p0", "click Resume", "press Accept_p0", "press Exit_p0", "click LeaveGame" })
+				{
+					yield return c;
+					Screen();
+					yield return "show";
+					seen.Add(Screen());
+				}
+			}
+
+			Assert.Contains("== LeaveGameConfirm\n  LEAVE THE GAME?\n  [Resume] RESUME\n", seen[0]);
+			Assert.DoesNotContain("LeaveGameConfirm", seen[1]);
+			Assert.Contains("unit at 101 selected", seen[2]);
+			Assert.Contains("== LeaveGameConfirm", seen[3]);
+			Assert.StartsWith("== CampaignPanel", seen[4]);
+			Assert.DoesNotContain("board", seen[4]);
+		}
+	}
+}

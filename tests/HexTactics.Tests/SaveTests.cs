@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using HexTactics.Host;
+using UnityEngine;
+using Xunit;
+using Zalronex.HexTactics.Core;
+using Zalronex.HexTactics.View;
+
+namespace HexTactics.Tests
+{
+	/// <summary>A game left through the pause menu, then continued from the main menu of a restarted host.</summary>
+	[Collection("Engine")]
+	public class SaveTests : IDisposable
+	{
+		readonly string m_PrefsDir = Path.Combine(Path.GetTempPath(), "hextactics-save-" + Guid.NewGuid().ToString("N"));
+		readonly string m_OldPrefsDir = Environment.GetEnvironmentVariable("HEXTACTICS_PREFS_DIR");
+
+		public SaveTests()
+		{
+			Environment.SetEnvironmentVariable("HEXTACTICS_PREFS_DIR", m_PrefsDir);
+		}
+
+		public void Dispose()
+		{
+			Environment.SetEnvironmentVariable("HEXTACTICS_PREFS_DIR", m_OldPrefsDir);
+			if (Directory.Exists(m_PrefsDir))
+			{
+				Directory.Delete(m_PrefsDir, true);
+			}
+		}
+
+		sealed class Typist : TextReader
+		{
+			readonly IEnumerator<string> m_Lines;
+			public Typist(IEnumerable<string> lines) { m_Lines = lines.GetEnumerator(); }
+			public override string ReadLine() { return m_Lines.MoveNext() ? m_Lines.Current : null; }
+		}
+
+		/// <summary>Units, levels, energies, player to move and action costs of the running game.</summary>
+		static string State()
+		{
+			Game game = GameRunner.GetInstance().Game;
+			return JsonUtility.ToJson(game.GetGameDefinition()) + string.Join(",", game.PlayerActionsManager.Actions.Select(a => a.Cost));
+		}
+
+		static bool HumansTurn()
+		{
+			var human = GameRunner.GetInstance().GetActivePlayerUnityController();
+			return human != null && human.IsActive();
+		}
+
+		[Fact]
+		public void LeftGameIsContinuedAfterARestartAsItWasLeft()
+		{
+			string left = null, continued = null;
+			var first = new StringWriter();
+			Program.Run(new Typist(LeaveAGame()), first);
+			IEnumerable<string> LeaveAGame()
+			{
+				yield return "show";
+				yield return "click SinglePlayer";
+				yield return "click Easy";
+				yield return "click Play";
+				yield return "wait 2";
+				yield return "tap 101";
+				yield return "click Spawn";
+				yield return "tap 102";
+				yield return "hold Pass_p0 1";
+				while (!HumansTurn())
+				{
+					yield return "wait 1";
+				}
+				left = State();
+				yield return "press Exit_p0";
+				yield return "click LeaveGame";
+			}
+			var second = new StringWriter();
+			Program.Run(new Typist(Continue()), second);
+			IEnumerable<string> Continue()
+			{
+				yield return "show";
+				yield return "click Continue";
+				yield return "wait 2";
+				continued = State();
+			}
+
+			Assert.DoesNotContain("[Continue]", first.ToString());
+			Assert.StartsWith("== MainMenu\n  [Continue] CONTINUE\n", second.ToString());
+			Assert.Contains("\"LocationId\":102", left);
+			Assert.Equal(left, continued);
+			Assert.True(HumansTurn());
+		}
+	}
+}
