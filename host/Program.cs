@@ -34,6 +34,9 @@ namespace HexTactics.Host
 			EngineHost.Reset();
 			Scenes.RegisterAll();
 			UnitySceneManager.LoadScene(c_FirstScene);
+			// The scene manager hides the loading screen 0.5 s after a scene has loaded; the player's first input
+			// comes after that.
+			EngineHost.RunFor(c_SettleTime);
 			Settle();
 			string line;
 			while (!EngineHost.QuitRequested && (line = input.ReadLine()) != null)

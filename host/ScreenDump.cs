@@ -100,7 +100,7 @@ namespace HexTactics.Host
 			foreach (Transform c in parent)
 			{
 				var rect = c as RectTransform;
-				if (!c.gameObject.activeSelf || (rect != null && Mathf.Abs(rect.offsetMin.x) >= Screen.width))
+				if (!c.gameObject.activeSelf || (rect != null && Mathf.Abs(rect.offsetMin.x) >= Screen.width) || c.GetComponent<CanvasGroup>()?.alpha == 0f)
 				{
 					continue;
 				}

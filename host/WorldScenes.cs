@@ -51,33 +51,31 @@ namespace HexTactics.Host
 		{
 			foreach (var w in s_Worlds)
 			{
-				EngineHost.RegisterScene(w.Scene, () => BuildLayout(w.Hex, w.Size, w.Rows, w.ByVertex, w.Crystals));
-			}
-		}
-
-		static void BuildLayout(bool hex, int size, int rows, bool byVertex, int[] crystals)
-		{
-			Func<int, int, int> id = (x, y) => hex ? HexId(size, x, y) : x * 100 + y;
-			int left = hex ? -size : 0, right = hex ? size : size - 1, mid = hex ? 0 : rows / 2;
-			var crystalIds = Enumerable.Range(0, crystals.Length / 2).Select(i => id(crystals[2 * i], crystals[2 * i + 1])).ToArray();
-			var hqs = new[] { id(left, mid), id(right, mid) };
-			var units = new[] { id(left + 1, mid), id(right - 1, mid) };
-			if (hex)
-			{
-				BuildWorld<HexGridGenerator>(6, hqs, units, crystalIds, gen =>
+				Func<int, int, int> id = (x, y) => w.Hex ? HexId(w.Size, x, y) : x * 100 + y;
+				int left = w.Hex ? -w.Size : 0, right = w.Hex ? w.Size : w.Size - 1, mid = w.Hex ? 0 : w.Rows / 2;
+				var hqs = new[] { id(left, mid), id(right, mid) };
+				var units = new[] { id(left + 1, mid), id(right - 1, mid) };
+				var crystals = Enumerable.Range(0, w.Crystals.Length / 2).Select(i => id(w.Crystals[2 * i], w.Crystals[2 * i + 1])).ToArray();
+				EngineHost.RegisterScene(w.Scene, () =>
 				{
-					SceneKit.Set(gen, "m_Size", size);
-					gen.GenerateGrid();
-				});
-			}
-			else
-			{
-				BuildWorld<GridWorldGenerator>(byVertex ? 8 : 4, hqs, units, crystalIds, gen =>
-				{
-					SceneKit.Set(gen, "m_XSize", size);
-					SceneKit.Set(gen, "m_YSize", rows);
-					SceneKit.Set(gen, "m_NeighbourByVertex", byVertex);
-					gen.GenerateGrid();
+					if (w.Hex)
+					{
+						BuildWorld<HexGridGenerator>(6, hqs, units, crystals, gen =>
+						{
+							SceneKit.Set(gen, "m_Size", w.Size);
+							gen.GenerateGrid();
+						});
+					}
+					else
+					{
+						BuildWorld<GridWorldGenerator>(w.ByVertex ? 8 : 4, hqs, units, crystals, gen =>
+						{
+							SceneKit.Set(gen, "m_XSize", w.Size);
+							SceneKit.Set(gen, "m_YSize", w.Rows);
+							SceneKit.Set(gen, "m_NeighbourByVertex", w.ByVertex);
+							gen.GenerateGrid();
+						});
+					}
 				});
 			}
 		}
@@ -105,12 +103,13 @@ namespace HexTactics.Host
 		}
 
 		/// <summary>
-		/// A world scene: params, the generator with its location prefab and layout, GameView, GameRunner,
-		/// the pawn and marker prefabs, one player controller per human seat, the AI notice and the camera.
+		/// A world scene: params, the generator with its location prefab (faces and energy slots toward each of the
+		/// <paramref name="sides"/> neighbour directions) and layout (location ids), GameView, GameRunner, the pawn
+		/// and marker prefabs, one player controller per human seat and the camera.
+		/// <paramref name="generate"/> sets the generator's size and does what the editor's "Generate Grid" did.
 		/// </summary>
 		internal static T BuildWorld<T>(int sides, int[] hqs, int[] units, int[] crystals, Action<T> generate) where T : BaseWorldGenerator
 		{
-
 			var viewParams = SceneKit.Add<ViewGlobalParams>(SceneKit.Obj("ViewGlobalParams"));
 			viewParams.Params = new GameViewParams
 			{
@@ -171,8 +170,6 @@ namespace HexTactics.Host
 				SceneKit.Set(seats[i], "m_LocationSelector", selector);
 			}
 			SceneKit.Set(SceneKit.Add<UnityPlayersController>(SceneKit.Obj("UnityPlayersController")), "m_PlayersControllers", seats);
-
-			AINotice();
 
 			var cam = SceneKit.Add<Camera>(SceneKit.Obj("Main Camera"));
 			cam.orthographic = true;
@@ -303,17 +300,19 @@ namespace HexTactics.Host
 			}).GetComponent<HQView>();
 		}
 
-		/// <summary>The "AI is thinking" notice with its progress bar and its cancel button.</summary>
-		static void AINotice()
+		/// <summary>The HUD's "AI is thinking" notice with its progress bar and its cancel button.</summary>
+		static Button AINotice(Transform hud)
 		{
-			var go = SceneKit.Obj("AIStateNotyfication");
+			var go = SceneKit.Obj("AIStateNotyfication", hud);
 			var root = SceneKit.Obj("AIThinking", go.transform);
 			SceneKit.Add<CanvasGroup>(root);
 			var notice = SceneKit.Add<AIStateNotyfication>(go);
 			SceneKit.Set(notice, "m_Root", root);
 			SceneKit.Set(notice, "m_AIProgress", SceneKit.Add<Image>(SceneKit.Obj("Progress", root.transform)));
 			SceneKit.Set(notice, "m_AIText", GlobalScene.Txt(root.transform, "Text", "AI IS THINKING"));
-			SceneKit.Set(notice, "m_CancelButton", GlobalScene.Btn(root.transform, "StopAI", "STOP", notice.UI_CancelThinking));
+			var stop = GlobalScene.Btn(root.transform, "StopAI", "STOP", notice.UI_CancelThinking);
+			SceneKit.Set(notice, "m_CancelButton", (Button)stop);
+			return stop;
 		}
 
 		// -----------------------------------------------------------------
@@ -419,9 +418,16 @@ namespace HexTactics.Host
 			SceneKit.Set(pass, "m_AIPassingLabel", "PASSING");
 			SceneKit.Set(hud, "m_PassController", pass);
 			hud.cancelButton1 = GlobalScene.Btn(turnState.transform, "Deselect", "CANCEL", turnState.UI_Cancel).gameObject;
-			hud.cancelButton2 = SceneKit.Obj("Deselect2", turnState.transform);
-			hud.cancelButton2.SetActive(false);
-			GlobalScene.Btn(t, "Menu", "MENU", hud.UI_Exit);
+			hud.cancelButton2 = AINotice(t).gameObject;
+			var menu = GlobalScene.Btn(t, "Menu", "MENU", hud.UI_Exit);
+			// The active pad's button icons beside the controls they work.
+			foreach (var (action, at) in new[] { (EHLInputActions.Accept, radialGo.transform), (EHLInputActions.Pass, passButton.transform),
+				(EHLInputActions.Cancel, hud.cancelButton1.transform), (EHLInputActions.Exit, menu.transform) })
+			{
+				var icon = SceneKit.Add<InputView>(SceneKit.Obj("InputIcon", at));
+				SceneKit.Set(icon, "m_ActionToShow", action);
+				SceneKit.Set(icon, "m_Image", SceneKit.Add<Image>(icon.gameObject));
+			}
 			TutorialScene.BuildHud(hud);
 		}
 

@@ -246,7 +246,11 @@ namespace UnityEngine
 	}
 
 	public class Sprite : Object { }
-	public class AudioClip : Object { }
+	/// <summary>A blank clip lasts one second.</summary>
+	public class AudioClip : Object
+	{
+		public float length = 1f;
+	}
 	public class TextAsset : Object
 	{
 		[SerializeField] string m_Text = "";
@@ -325,9 +329,12 @@ namespace UnityEngine
 		public AudioClip clip;
 		[SerializeField] float m_Volume = 1f;
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		bool m_Playing;
+		float m_Started;
+		/// <summary>True from Play until Stop or the end of the clip.</summary>
+		public bool isPlaying { get { return m_Playing && clip != null && Time.time - m_Started < clip.length; } }
+		public void Play() { m_Playing = true; m_Started = Time.time; }
+		public void Stop() { m_Playing = false; }
 		public void PlayOneShot(AudioClip clip) { }
 	}
 

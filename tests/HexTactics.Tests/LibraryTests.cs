@@ -376,6 +376,7 @@ namespace HexTactics.Tests
 		{
 			AudioSource src = Add<AudioSource>(ev, snd.transform);
 			src.volume = volume;
+			src.clip = new AudioClip { length = 10f };
 			SoundManagerEntry entry = SceneKit.Add<SoundManagerEntry>(src.gameObject);
 			entry.Event = ev;
 			entry.Channel = channel;

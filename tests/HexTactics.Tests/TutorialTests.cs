@@ -62,12 +62,6 @@ namespace HexTactics.Tests
 		{
 			foreach (var (keys, shows) in s_Walk)
 			{
-				// The last wrong-move sound has ended.
-				var runner = GameRunner.GetInstance();
-				if (runner != null)
-				{
-					runner.GetComponent<AudioSource>().Stop();
-				}
 				int seen = screen.ToString().Length;
 				foreach (var key in keys.Split(';'))
 				{

@@ -125,9 +125,10 @@ namespace Zalronex.HexTactics.Core {
 			m_ThinkingDone = false;
 
 			// The thread owns the choices list from here on; AsyncThink releases it when done, so
-			// it must not be used on this side afterwards.
+			// it must not be used on this side afterwards. It starts from the queue, once the
+			// command that asked for this choice is back in its pool, as the thread uses the pools.
 			Thread th = new Thread(() => AsyncThink(choices));
-			th.Start();
+			Player.Game.CommandsManager.PushCommand(CallDelegateCommand.GetInstance(th.Start));
 
 			var simulationGame = Player.Game;
 			// Update re-queues itself each time it runs while thinking is unfinished, which keeps

@@ -31,8 +31,8 @@ namespace Zalronex.HexTactics.Core.Commands
                 .PushCommand(ReduceCostOfNotUsedActionsCommand.GetInstance())
                 .PushCommand(StartNextTurnCommand.GetInstance())
                 .PushCommand(MarkActionsAsNotUsedCommand.GetInstance())
-                .PushCommand(RecalculateEnergyToCollectCommand.GetInstance())
-                .PushCommand(RequestTurnChoiceCommand.GetInstance());
+                .PushCommand(RequestTurnChoiceCommand.GetInstance())
+                .PushCommand(RecalculateEnergyToCollectCommand.GetInstance());
         }
 
         public static PlayerPassCommand GetInstance()
