@@ -246,7 +246,7 @@ namespace HexTactics.Tests
 				}
 			}
 
-			Assert.Contains("== LeaveGameConfirm\n  LEAVE THE GAME?\n  [Resume] RESUME\n", seen[0]);
+			Assert.Contains("== LeaveGameConfirm\n  LEAVE THE GAME?\n> [Resume] RESUME\n", seen[0]);
 			Assert.DoesNotContain("LeaveGameConfirm", seen[1]);
 			Assert.Contains("unit at 101 selected", seen[2]);
 			Assert.Contains("== LeaveGameConfirm", seen[3]);

@@ -79,6 +79,7 @@ namespace Zalronex.Core.UI
             {
                 // Panels with no first selected element stay non-interactable even when focused.
                 m_CanvasGroup.interactable = true;
+                EventSystem.current.SetSelectedGameObject(m_FirstSelected);
             }
         }
 
