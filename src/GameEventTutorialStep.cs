@@ -21,6 +21,7 @@ public class GameEventTutorialStep : MonoBehaviour
     /// </summary>
     protected Coroutine waitAndShowPressA = null;
     protected GameEvent bz;
+    protected GameEvent tutorialEvent { get { return bz; } }
 
     public float ShowAMenuButton = -1f;
     public float ShowAOkButton = -1f;

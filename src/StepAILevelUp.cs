@@ -20,6 +20,6 @@ using Zalronex.HexTactics.View;
             var pawnIndex = gameRunner.Game.GameWorld._getIndexInPawnsList(pawn);
             var aiChoice = TurnChoice.GetInstance(pawnIndex, TargetID, EPlayerAction.LevelUp);
             aiController.MakeTurnChoice(aiChoice);
-            bz.SetCurrentStep(nextStep);
+            tutorialEvent.SetCurrentStep(nextStep);
         }
     }

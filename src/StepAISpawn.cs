@@ -23,7 +23,7 @@ using Zalronex.HexTactics.View;
             var aiChoice = TurnChoice.GetInstance(pawnIndex, TargetID, EPlayerAction.Spawn);
             aiController.MakeTurnChoice(aiChoice);
             // Advances right after the choice is submitted, with no wait for it to play out.
-            bz.SetCurrentStep(nextStep);
+            tutorialEvent.SetCurrentStep(nextStep);
 
         }
     }

@@ -38,7 +38,7 @@ using Zalronex.HexTactics.View;
             // The view is looked up once and cached, so later activations reuse it.
             if (OpponentsCrystalLocationView == null)
             {
-                OpponentsCrystalLocationView = bz.FindLocationView(OpponentsCrystalLocationID);
+                OpponentsCrystalLocationView = tutorialEvent.FindLocationView(OpponentsCrystalLocationID);
             }
 
             // Throws if OpponentsCrystalLocationID matches no cell, since the lookup result is

@@ -68,7 +68,7 @@ using Zalronex.HexTactics.View;
         {
             if (PawnLocationIDToSelectOnActivate >= 0)
             {
-                var target = bz.FindLocationView(PawnLocationIDToSelectOnActivate);
+                var target = tutorialEvent.FindLocationView(PawnLocationIDToSelectOnActivate);
                 // The controller selection happens before the cell is marked selected, so the
                 // highlight matches the controller state.
                 playerController.LocationSelected(target, false);
@@ -105,7 +105,7 @@ using Zalronex.HexTactics.View;
             playerActivationView.RemoveTutorialIndicator(ActionToHighlight);
             // Advancing happens after the indicator is removed, so the next step starts with no
             // leftover highlight.
-            bz.SetCurrentStep(nextStep);
+            tutorialEvent.SetCurrentStep(nextStep);
             yield return null;
         }
     }

@@ -17,7 +17,7 @@ using Zalronex.HexTactics.View;
             // A null array throws here; an empty array marks nothing.
             foreach (int crystalLocationID in CrystalsLocationID)
             {
-                var locationView1 = bz.FindLocationView(crystalLocationID);
+                var locationView1 = tutorialEvent.FindLocationView(crystalLocationID);
                 locationView1.SetTutorialIndicator(true);
             }
         }
@@ -29,7 +29,7 @@ using Zalronex.HexTactics.View;
             // Each cell is looked up again on exit rather than cached, so ids must still resolve.
             foreach (int crystalLocationID in CrystalsLocationID)
             {
-                var locationView1 = bz.FindLocationView(crystalLocationID);
+                var locationView1 = tutorialEvent.FindLocationView(crystalLocationID);
                 locationView1.SetTutorialIndicator(false);
             }
         }

@@ -18,7 +18,7 @@ using Zalronex.HexTactics.View;
 
             if (locationView == null)
             {
-                locationView = bz.FindLocationView(LocationIDPawn);
+                locationView = tutorialEvent.FindLocationView(LocationIDPawn);
             }
             locationView.SetTutorialIndicator(true);
         }
@@ -45,7 +45,7 @@ using Zalronex.HexTactics.View;
 
             if (locationView.LocationId == LocationIDPawn)
             {
-                bz.SetCurrentStep(nextStep);
+                tutorialEvent.SetCurrentStep(nextStep);
             }
 
             return true;

@@ -20,7 +20,7 @@ using Zalronex.HexTactics.View;
             
             base.OnPass();
             // Advances after the base pass handling has run.
-            bz.SetCurrentStep(nextStep);
+            tutorialEvent.SetCurrentStep(nextStep);
         }
 
         public override bool TryToPass()

@@ -42,11 +42,11 @@ using Zalronex.HexTactics.View;
             if (action.Action != ActionToSelect)
             {
                 // A command other than the expected one sends the tutorial back one step.
-                bz.SetCurrentStep(prevStep);
+                tutorialEvent.SetCurrentStep(prevStep);
             }
             else
             {
-                bz.SetCurrentStep(nextStep);
+                tutorialEvent.SetCurrentStep(nextStep);
             }
         }
     }

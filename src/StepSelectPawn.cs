@@ -17,7 +17,7 @@ using Zalronex.HexTactics.View;
 
             if (locationView == null)
             {
-                locationView = bz.FindLocationView(LocationIDPawn);
+                locationView = tutorialEvent.FindLocationView(LocationIDPawn);
             }
             locationView.SetTutorialIndicator(true);
         }
@@ -54,7 +54,7 @@ using Zalronex.HexTactics.View;
             {
                 // Advances before returning true, so the next step is active when the selection
                 // goes ahead.
-                bz.SetCurrentStep(nextStep);
+                tutorialEvent.SetCurrentStep(nextStep);
             } else
             {
                 GameRunner.PlayTutorialWrongMoveAudioClip();

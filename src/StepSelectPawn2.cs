@@ -20,7 +20,7 @@ using Zalronex.HexTactics.View;
 
             if (locationView.LocationId == LocationIDPawn)
             {
-                bz.SetCurrentStep(nextStep);
+                tutorialEvent.SetCurrentStep(nextStep);
                 return true;
             }
             else

@@ -24,11 +24,11 @@ using Zalronex.HexTactics.Core;
             if (action.Action != EPlayerAction.Spawn)
             {
                 // A non-spawn command sends the tutorial back one step.
-                bz.SetCurrentStep(prevStep);
+                tutorialEvent.SetCurrentStep(prevStep);
             }
             else
             {
-                bz.SetCurrentStep(nextStep);
+                tutorialEvent.SetCurrentStep(nextStep);
             }
         }
     }

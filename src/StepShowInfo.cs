@@ -28,7 +28,7 @@ using Zalronex.HexTactics.View;
             showInfo = null;
             // Clears the handle before switching steps, so the step is not left holding a finished
             // coroutine.
-            bz.SetCurrentStep(nextStep);
+            tutorialEvent.SetCurrentStep(nextStep);
             yield return null;
         }
     }

@@ -17,7 +17,7 @@ using Zalronex.HexTactics.View;
             // The cell view is cached after the first lookup.
             if (locationView == null)
             {
-                locationView = bz.FindLocationView(SpawnLocationID);
+                locationView = tutorialEvent.FindLocationView(SpawnLocationID);
             }
             locationView.SetTutorialIndicator(true);
         }
@@ -59,6 +59,6 @@ using Zalronex.HexTactics.View;
             }
 
             // Advances for any non-null cell, relying on TryAction having refused the others.
-            bz.SetCurrentStep(nextStep);
+            tutorialEvent.SetCurrentStep(nextStep);
         }
     }

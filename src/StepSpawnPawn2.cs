@@ -17,7 +17,7 @@ public class StepSpawnPawn2 : GameEventTutorialStep
 
         if (locationView == null)
         {
-            locationView = bz.FindLocationView(SpawnLocationID);
+            locationView = tutorialEvent.FindLocationView(SpawnLocationID);
         }
         // Throws if SpawnLocationID matches no cell.
         locationView.SetTutorialIndicator(true);
@@ -58,6 +58,6 @@ public class StepSpawnPawn2 : GameEventTutorialStep
             return;
         }
 
-        bz.SetCurrentStep(nextStep);
+        tutorialEvent.SetCurrentStep(nextStep);
     }
 }

@@ -27,7 +27,7 @@ using Zalronex.HexTactics.View;
             yield return new WaitForSeconds(CommonShortMessageDuration);
             showInfo = null;
             // The handle is cleared before moving to the next step.
-            bz.SetCurrentStep(nextStep);
+            tutorialEvent.SetCurrentStep(nextStep);
             yield return null;
         }
     }

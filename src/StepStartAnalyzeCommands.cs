@@ -33,7 +33,7 @@ using Zalronex.HexTactics.View;
             {
                 if (locationView == null)
                 {
-                    locationView = bz.FindLocationView(LocationToHighlightID);
+                    locationView = tutorialEvent.FindLocationView(LocationToHighlightID);
                 }
                 locationView.SetTutorialIndicator(true);
             }
@@ -54,7 +54,7 @@ using Zalronex.HexTactics.View;
 
             showInfo = null;
 
-            bz.SetCurrentStep(nextStep);
+            tutorialEvent.SetCurrentStep(nextStep);
             yield return null;
         }
     }

@@ -26,10 +26,10 @@ using Zalronex.HexTactics.View;
             yield return new WaitForSeconds(ShowInfoDuration);
             // Both banner sprites are cleared before advancing, so the next step starts with no
             // image.
-            bz.SetTutorialInfoMiddleSprite(null);
-            bz.SetTutorialInfoBottomSprite(null);
+            tutorialEvent.SetTutorialInfoMiddleSprite(null);
+            tutorialEvent.SetTutorialInfoBottomSprite(null);
             waitAndGoOn = null;
-            bz.SetCurrentStep(nextStep);
+            tutorialEvent.SetCurrentStep(nextStep);
             yield return null;
         }
 
