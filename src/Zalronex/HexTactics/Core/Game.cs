@@ -98,10 +98,9 @@ namespace Zalronex.HexTactics.Core
 		/// <summary>
 		/// A copy only ever runs simulations, so it is marked as one and starts with an empty queue.
 		/// </summary>
-		public static int s_DbgClones;
 		public Game Clone()
 		{
-			Game clone = new Game(); s_DbgClones++;
+			Game clone = new Game();
 			clone.IsSimulation = true;
 			clone.ShowCancelButtons = ShowCancelButtons;
 			clone.m_WorldDefinition = m_WorldDefinition;

@@ -118,6 +118,7 @@ namespace Zalronex.HexTactics.Core {
 			s_Simulations = 0; //DEBUG
 			m_TotalOptions = choices.Count; //raport dla inferfejsu uzytkownika
 			m_SimulatedOptions = 0; //raport dla inferfejsu uzytkownika
+			m_CurrentChoices = null; // The last turn's list is stale and this one belongs to the thread.
 
 			m_AIControllerInterface.OnThinkingStarted(); //informacja dla UI
 			// States remembered by a previous run must not prune this run's search.
