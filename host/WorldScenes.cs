@@ -28,7 +28,8 @@ namespace HexTactics.Host
 		/// <summary>
 		/// Every world: scene, hex or grid, size (grid columns, or hex radius), grid rows, grid links by corner too,
 		/// crystals (grid x, y or hex cube x, y pairs). HQs sit at the two ends of the middle row with a unit in front
-		/// of each, and the crystals mirror onto themselves, so both sides start alike. The number in
+		/// of each, and the crystals mirror onto themselves, so both sides start alike; the units stand far enough apart
+		/// that the second player's larger starting energy can't reach the first player's HQ in its first turn. The number in
 		/// GridWorld_4 / HexWorld_4 is the generator's: links by side only (4 neighbours) / radius 4.
 		/// </summary>
 		static readonly (string Scene, bool Hex, int Size, int Rows, bool ByVertex, int[] Crystals)[] s_Worlds =
@@ -37,12 +38,12 @@ namespace HexTactics.Host
 			(GameConsts.GridWorldScene_4, false, 7, 5, false, new[] { 3, 0, 3, 4 }),
 			(GameConsts.HexWorldScene, true, 3, 0, false, new[] { -1, 2, 1, -2 }),
 			(GameConsts.HexWorldScene_4, true, 4, 0, false, new[] { -1, 2, 1, -2 }),
-			("GridCampaign_1", false, 5, 3, true, new[] { 2, 1 }),
+			("GridCampaign_1", false, 6, 3, true, new[] { 2, 0, 3, 2 }),
 			("GridCampaign_2", false, 7, 5, true, new[] { 3, 2 }),
 			("GridCampaign_3", false, 7, 7, true, new[] { 3, 1, 3, 5 }),
 			("GridCampaign_4", false, 9, 5, false, new[] { 4, 0, 4, 4 }),
 			("GridCampaign_5", false, 9, 7, true, new[] { 4, 1, 4, 3, 4, 5 }),
-			("HexCampaign_6", true, 2, 0, false, new[] { 0, 0 }),
+			("HexCampaign_6", true, 3, 0, false, new[] { 0, 0 }),
 			("HexCampaign_7", true, 3, 0, false, new[] { 0, 0, -1, 2, 1, -2 }),
 			("HexCampaign_8", true, 4, 0, false, new[] { 0, 0, -2, 4, 2, -4 }),
 		};

@@ -149,9 +149,10 @@ namespace HexTactics.Tests
 				yield return "click SinglePlayer";
 				yield return "click Debug";
 				yield return "click Play";
-				for (int i = 0; i < 60 && Game.GameResults == null; i++)
+				// The bots think on their own threads, in real time.
+				for (var clock = System.Diagnostics.Stopwatch.StartNew(); clock.Elapsed.TotalMinutes < 3 && Game.GameResults == null;)
 				{
-					yield return "wait 5";
+					yield return "wait 1";
 				}
 				yield return "wait 4";
 				Screen();
