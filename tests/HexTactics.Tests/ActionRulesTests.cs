@@ -13,7 +13,7 @@ namespace HexTactics.Tests
 	/// Neighbours: 1:{0,3} 2:{0,3,4,5} 3:{0,1,2,5} 4:{2,5,6,7} 5:{2,3,4,7} 6:{4,7}.
 	/// </summary>
 	[Collection("Engine")]
-	public class ActionRulesTests
+	public class ActionRulesTests : HostSession
 	{
 		readonly DummyAIController[] m_Players = { new DummyAIController(), new DummyAIController() };
 		Game m_Game;

@@ -90,7 +90,7 @@ namespace HexTactics.Tests
 	}
 
 	[Collection("Engine")]
-	public class GameTests
+	public class GameTests : HostSession
 	{
 		[Fact]
 		public void RandomAIAgainstSmartAIPlaysUntilOneTakesTheOtherHQ()

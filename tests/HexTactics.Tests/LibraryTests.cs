@@ -23,29 +23,22 @@ namespace HexTactics.Tests
 	/// their fields set.
 	/// </summary>
 	[Collection("Engine")]
-	public class LibraryTests : IDisposable
+	public class LibraryTests : HostSession
 	{
 		readonly TextWriter m_Out = Console.Out;
 		readonly StringWriter m_Log = new StringWriter();
-		readonly string m_PrefsDir = Path.Combine(Path.GetTempPath(), "hextactics-lib-" + Guid.NewGuid().ToString("N"));
-		readonly string m_OldPrefsDir = Environment.GetEnvironmentVariable("HEXTACTICS_PREFS_DIR");
 
 		public LibraryTests()
 		{
-			Environment.SetEnvironmentVariable("HEXTACTICS_PREFS_DIR", m_PrefsDir);
 			EngineHost.Reset();
 			Console.SetOut(m_Log);
 		}
 
-		public void Dispose()
+		public override void Dispose()
 		{
 			EngineHost.Reset();
 			Console.SetOut(m_Out);
-			Environment.SetEnvironmentVariable("HEXTACTICS_PREFS_DIR", m_OldPrefsDir);
-			if (Directory.Exists(m_PrefsDir))
-			{
-				Directory.Delete(m_PrefsDir, true);
-			}
+			base.Dispose();
 		}
 
 		/// <summary>The engine logs what its messages and coroutines throw; none of that may happen here.</summary>

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
-using HexTactics.Host;
 using Xunit;
 
 namespace HexTactics.Tests
@@ -9,40 +7,23 @@ namespace HexTactics.Tests
 	/// The host started as `dotnet run --project host` starts it, fed typed commands.
 	/// </summary>
 	[Collection("Engine")]
-	public class MenuTests
+	public class MenuTests : HostSession
 	{
-		/// <summary>Runs the commands through Program.Run; returns what each command printed.</summary>
-		static List<string> Run(params string[] commands)
+		/// <summary>Runs the commands through the host; returns what each command printed.</summary>
+		List<string> Run(params string[] commands)
 		{
-			var output = new StringWriter();
 			var printed = new List<string>();
-			int start = 0;
-			Program.Run(new Script(commands, () =>
+			Play(Script());
+			IEnumerable<string> Script()
 			{
-				var all = output.ToString();
-				printed.Add(all.Substring(start));
-				start = all.Length;
-			}), output);
-			return printed.GetRange(1, commands.Length);
-		}
-
-		/// <summary>Hands out the commands one line at a time, marking where each one's output begins.</summary>
-		class Script : TextReader
-		{
-			readonly Queue<string> m_Lines;
-			readonly System.Action m_OnRead;
-
-			public Script(string[] lines, System.Action onRead)
-			{
-				m_Lines = new Queue<string>(lines);
-				m_OnRead = onRead;
+				Screen();
+				foreach (var c in commands)
+				{
+					yield return c;
+					printed.Add(Screen());
+				}
 			}
-
-			public override string ReadLine()
-			{
-				m_OnRead();
-				return m_Lines.Count == 0 ? null : m_Lines.Dequeue();
-			}
+			return printed;
 		}
 
 		[Fact]

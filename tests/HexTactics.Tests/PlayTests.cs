@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using HexTactics.Host;
 using UnityEngine;
 using Xunit;
 using Zalronex.Core;
@@ -16,51 +14,8 @@ namespace HexTactics.Tests
 	/// the board between commands, as the player looks at the screen.
 	/// </summary>
 	[Collection("Engine")]
-	public class PlayTests : IDisposable
+	public class PlayTests : HostSession
 	{
-		readonly string m_PrefsDir = Path.Combine(Path.GetTempPath(), "hextactics-play-" + Guid.NewGuid().ToString("N"));
-		readonly string m_OldPrefsDir = Environment.GetEnvironmentVariable("HEXTACTICS_PREFS_DIR");
-		readonly StringWriter m_Screen = new StringWriter();
-		int m_Seen;
-
-		public PlayTests()
-		{
-			Environment.SetEnvironmentVariable("HEXTACTICS_PREFS_DIR", m_PrefsDir);
-		}
-
-		public void Dispose()
-		{
-			Environment.SetEnvironmentVariable("HEXTACTICS_PREFS_DIR", m_OldPrefsDir);
-			if (Directory.Exists(m_PrefsDir))
-			{
-				Directory.Delete(m_PrefsDir, true);
-			}
-		}
-
-		/// <summary>Starts the host and types the script's commands; the script runs on between commands.</summary>
-		void Play(IEnumerable<string> script)
-		{
-			using (var commands = script.GetEnumerator())
-			{
-				Program.Run(new Typist(() => commands.MoveNext() ? commands.Current : null), m_Screen);
-			}
-		}
-
-		/// <summary>What the host printed since the last look.</summary>
-		string Screen()
-		{
-			string all = m_Screen.ToString(), news = all.Substring(m_Seen);
-			m_Seen = all.Length;
-			return news;
-		}
-
-		sealed class Typist : TextReader
-		{
-			readonly Func<string> m_Next;
-			public Typist(Func<string> next) { m_Next = next; }
-			public override string ReadLine() { return m_Next(); }
-		}
-
 		static Game Game { get { return GameRunner.GetInstance().Game; } }
 
 		/// <summary>Waits out the other side's turns and plays the human's until the game has a result.</summary>

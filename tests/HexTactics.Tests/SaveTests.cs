@@ -1,8 +1,5 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using HexTactics.Host;
 using UnityEngine;
 using Xunit;
 using Zalronex.HexTactics.Core;
@@ -12,32 +9,8 @@ namespace HexTactics.Tests
 {
 	/// <summary>A game left through the pause menu, then continued from the main menu of a restarted host.</summary>
 	[Collection("Engine")]
-	public class SaveTests : IDisposable
+	public class SaveTests : HostSession
 	{
-		readonly string m_PrefsDir = Path.Combine(Path.GetTempPath(), "hextactics-save-" + Guid.NewGuid().ToString("N"));
-		readonly string m_OldPrefsDir = Environment.GetEnvironmentVariable("HEXTACTICS_PREFS_DIR");
-
-		public SaveTests()
-		{
-			Environment.SetEnvironmentVariable("HEXTACTICS_PREFS_DIR", m_PrefsDir);
-		}
-
-		public void Dispose()
-		{
-			Environment.SetEnvironmentVariable("HEXTACTICS_PREFS_DIR", m_OldPrefsDir);
-			if (Directory.Exists(m_PrefsDir))
-			{
-				Directory.Delete(m_PrefsDir, true);
-			}
-		}
-
-		sealed class Typist : TextReader
-		{
-			readonly IEnumerator<string> m_Lines;
-			public Typist(IEnumerable<string> lines) { m_Lines = lines.GetEnumerator(); }
-			public override string ReadLine() { return m_Lines.MoveNext() ? m_Lines.Current : null; }
-		}
-
 		/// <summary>Units, levels, energies, player to move and action costs of the running game.</summary>
 		static string State()
 		{
@@ -55,8 +28,8 @@ namespace HexTactics.Tests
 		public void LeftGameIsContinuedAfterARestartAsItWasLeft()
 		{
 			string left = null, continued = null;
-			var first = new StringWriter();
-			Program.Run(new Typist(LeaveAGame()), first);
+			Play(LeaveAGame());
+			string first = Screen();
 			IEnumerable<string> LeaveAGame()
 			{
 				yield return "show";
@@ -76,8 +49,7 @@ namespace HexTactics.Tests
 				yield return "press Exit_p0";
 				yield return "click LeaveGame";
 			}
-			var second = new StringWriter();
-			Program.Run(new Typist(Continue()), second);
+			Play(Continue());
 			IEnumerable<string> Continue()
 			{
 				yield return "show";
@@ -86,8 +58,8 @@ namespace HexTactics.Tests
 				continued = State();
 			}
 
-			Assert.DoesNotContain("[Continue]", first.ToString());
-			Assert.StartsWith("== MainMenu\n  [Continue] CONTINUE\n", second.ToString());
+			Assert.DoesNotContain("[Continue]", first);
+			Assert.StartsWith("== MainMenu\n  [Continue] CONTINUE\n", Screen());
 			Assert.Contains("\"LocationId\":102", left);
 			Assert.Equal(left, continued);
 			Assert.True(HumansTurn());

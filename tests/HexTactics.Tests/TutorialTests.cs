@@ -1,7 +1,4 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using HexTactics.Host;
 using UnityEngine;
 using Xunit;
 using Zalronex.HexTactics.View;
@@ -12,7 +9,7 @@ namespace HexTactics.Tests
 	/// The tutorial from the main menu's Tutorial button, typed into the host as a player would.
 	/// </summary>
 	[Collection("Engine")]
-	public class TutorialTests
+	public class TutorialTests : HostSession
 	{
 		/// <summary>
 		/// What the player types at each step (';' between commands) and what `show` then prints ('|' between
@@ -53,22 +50,21 @@ namespace HexTactics.Tests
 		[Fact]
 		public void TutorialLeadsFromItsBannerThroughEveryStepBackToTheMainMenu()
 		{
-			var screen = new StringWriter();
-			Program.Run(new Typed(Walk(screen)), screen);
-			Assert.Contains("[Tutorial] TUTORIAL", screen.ToString());
+			Play(Walk());
+			Assert.Contains("[Tutorial] TUTORIAL", m_Screen.ToString());
 		}
 
-		static IEnumerable<string> Walk(StringWriter screen)
+		IEnumerable<string> Walk()
 		{
 			foreach (var (keys, shows) in s_Walk)
 			{
-				int seen = screen.ToString().Length;
+				Screen();
 				foreach (var key in keys.Split(';'))
 				{
 					yield return key;
 				}
 				yield return "show";
-				string shown = screen.ToString().Substring(seen);
+				string shown = Screen();
 				foreach (var line in shows.Split('|'))
 				{
 					if (line.StartsWith("!"))
@@ -81,13 +77,6 @@ namespace HexTactics.Tests
 					}
 				}
 			}
-		}
-
-		sealed class Typed : TextReader
-		{
-			readonly IEnumerator<string> m_Keys;
-			public Typed(IEnumerable<string> keys) { m_Keys = keys.GetEnumerator(); }
-			public override string ReadLine() { return m_Keys.MoveNext() ? m_Keys.Current : null; }
 		}
 	}
 }
