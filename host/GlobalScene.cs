@@ -29,21 +29,6 @@ namespace HexTactics.Host
 	}
 
 	/// <summary>
-	/// A persistent entry of a Button's onClick list in a scene or prefab file (target and method): Instantiate
-	/// remaps the target like any serialized reference, so a copy calls its own copy.
-	/// </summary>
-	public class PersistentCall : MonoBehaviour
-	{
-		public UnityEngine.Object m_Target;
-		public string m_Method;
-
-		void Awake()
-		{
-			GetComponent<Button>().onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), m_Target, m_Method));
-		}
-	}
-
-	/// <summary>
 	/// The always-loaded GlobalScene (managers, event system, sound, every UI panel) and the MainMenu scene,
 	/// which is also the first scene: it holds GameInitializer, whose start loads the GlobalScene.
 	/// </summary>
@@ -229,9 +214,7 @@ namespace HexTactics.Host
 			var levelView = level.AddComponent(Internal("CampaignLevelPanel"));
 			var contents = SceneKit.Obj("Contents", level.transform);
 			var play = Btn(contents.transform, "Play", null, null);
-			var call = SceneKit.Add<PersistentCall>(play.gameObject);
-			call.m_Target = levelView;
-			call.m_Method = "UI_Play";
+			play.onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), levelView, "UI_Play"));
 			SceneKit.Set(levelView, "m_Contents", contents);
 			SceneKit.Set(levelView, "m_Button", (Button)play);
 			SceneKit.Set(levelView, "m_LevelGrid", SceneKit.Add<Image>(SceneKit.Obj("Grid", play.transform)));

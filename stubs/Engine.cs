@@ -706,7 +706,7 @@ namespace UnityEngine
 			var t = v.GetType();
 			if (t.IsPrimitive || t.IsEnum || v is string) return v;
 			if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
-			if (v is Events.UnityEventBase ev) return ev.Copy();
+			if (v is Events.UnityEventBase ev) return ev.Copy(map);
 			if (v is Array a)
 			{
 				var na = Array.CreateInstance(t.GetElementType(), a.Length);

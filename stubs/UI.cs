@@ -18,7 +18,8 @@ namespace UnityEngine.Events
 
 	public abstract class UnityEventBase
 	{
-		internal abstract UnityEventBase Copy();
+		/// <summary>A copy whose calls on objects of a copied hierarchy go to their copies, as the engine's persistent calls do.</summary>
+		internal abstract UnityEventBase Copy(Dictionary<object, object> map);
 	}
 
 	[Serializable]
@@ -29,10 +30,11 @@ namespace UnityEngine.Events
 		public void RemoveListener(UnityAction call) { m_Calls.Remove(call); }
 		public void RemoveAllListeners() { m_Calls.Clear(); }
 		public void Invoke() { foreach (var c in m_Calls.ToArray()) c(); }
-		internal override UnityEventBase Copy()
+		internal override UnityEventBase Copy(Dictionary<object, object> map)
 		{
 			var e = (UnityEvent)MemberwiseClone();
-			e.m_Calls = new List<UnityAction>(m_Calls);
+			e.m_Calls = m_Calls.Select(c => c.Target != null && map.TryGetValue(c.Target, out var t)
+				? (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), t, c.Method) : c).ToList();
 			return e;
 		}
 	}
