@@ -235,8 +235,8 @@ namespace HexTactics.Host
 			Btn(p.transform, "Next", ">", p.UI_NextWorld);
 			var play = Btn(p.transform, "Play", "PLAY", p.UI_Play);
 			var selector = SceneKit.Add<HorizontalSelector>(play.gameObject);
-			SceneKit.Set(selector, "m_OnScrollLeft", Call(p.UI_PrevWorld));
-			SceneKit.Set(selector, "m_OnScrollRight", Call(p.UI_NextWorld));
+			SceneKit.Set(selector, "m_OnScrollLeft", SceneKit.Call(p.UI_PrevWorld));
+			SceneKit.Set(selector, "m_OnScrollRight", SceneKit.Call(p.UI_NextWorld));
 			Btn(p.transform, "Back", "BACK", p.UI_Exit);
 			SceneKit.Set(p, "m_FirstSelected", play.gameObject);
 			SceneKit.Set(p, "m_WorldText", name);
@@ -367,14 +367,7 @@ namespace HexTactics.Host
 			return new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));
 		}
 
-		static UnityEvent Call(UnityAction action)
-		{
-			var e = new UnityEvent();
-			e.AddListener(action);
-			return e;
-		}
-
-		static Type Internal(string name)
+		public static Type Internal(string name)
 		{
 			return typeof(GameInitializer).Assembly.GetType("Zalronex.HexTactics.View." + name);
 		}

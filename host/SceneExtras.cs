@@ -30,8 +30,8 @@ namespace HexTactics.Host
 			var campaign = uiRoot.GetComponentInChildren<CampaignPanelUI>(true);
 			var swipe = SceneKit.Add<SwipeController>(campaign.gameObject);
 			SceneKit.Set(swipe, "m_UIObjectToMoveOnStickyTouch", SceneKit.Add<RectTransform>(campaign.transform.Find("Pages").gameObject));
-			SceneKit.Set(swipe, "m_OnSwipeLeftEvent", Call(campaign.SlidePageLeft));
-			SceneKit.Set(swipe, "m_OnSwipeRightEvent", Call(campaign.SlidePageRight));
+			SceneKit.Set(swipe, "m_OnSwipeLeftEvent", SceneKit.Call(campaign.SlidePageLeft));
+			SceneKit.Set(swipe, "m_OnSwipeRightEvent", SceneKit.Call(campaign.SlidePageRight));
 			SceneKit.Set(swipe, "m_OnSwipeUpEvent", new UnityEvent());
 			SceneKit.Set(swipe, "m_OnSwipeDownEvent", new UnityEvent());
 
@@ -51,14 +51,7 @@ namespace HexTactics.Host
 
 			var readout = GlobalScene.Txt(null, "GameStatsDebug", "");
 			SceneKit.Set(SceneKit.Add<GameStatsDebugWidget>(readout.gameObject), "m_TextObj", readout);
-			readout.gameObject.AddComponent(typeof(GameStatsDebugWidget).Assembly.GetType("Zalronex.HexTactics.View.PlatformVisibilitySwitcher"));
-		}
-
-		static UnityEvent Call(UnityAction action)
-		{
-			var e = new UnityEvent();
-			e.AddListener(action);
-			return e;
+			readout.gameObject.AddComponent(GlobalScene.Internal("PlatformVisibilitySwitcher"));
 		}
 	}
 }
