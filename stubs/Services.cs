@@ -44,7 +44,6 @@ namespace UnityEngine
 		public static bool GetButtonUp(string name) { return s_Up.Contains(name); }
 		public static float GetAxis(string name) { return s_Axes.TryGetValue(name, out var v) ? v : 0f; }
 		internal static float GetAxisRaw(string name) { float v = GetAxis(name); return v > 0 ? 1f : v < 0 ? -1f : 0f; }
-		public static bool GetMouseButton(int button) { return GetButton("mouse " + button); }
 		public static bool GetMouseButtonDown(int button) { return GetButtonDown("mouse " + button); }
 		public static bool GetMouseButtonUp(int button) { return GetButtonUp("mouse " + button); }
 		public static Vector3 mousePosition { get; private set; }
