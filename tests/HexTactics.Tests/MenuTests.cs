@@ -43,11 +43,12 @@ namespace HexTactics.Tests
 		}
 
 		[Fact]
-		public void RulesPagesRuleBookAndTutorialPagesComeBackToTheirMenus()
+		public void RulesPagesRuleBookTutorialPagesAndCreditsComeBackToTheirMenus()
 		{
 			var o = Run("click Rules", "show", "click Next", "axis AxisHorizontal_p0 1", "axis AxisHorizontal_p0 0", "show",
 				"click RuleBook", "show", "click Back", "click TutorialPages", "axis AxisHorizontal_p0 1", "axis AxisHorizontal_p0 0",
-				"show", "press Cancel_p0", "show", "click Back", "show");
+				"show", "press Cancel_p0", "show", "click Back", "show", "click Credits", "press Cancel_p0", "show",
+				"press Submit", "press Submit", "show");
 			Assert.Contains("== RulesMenu\n  THE GOAL\n", o[1]);
 			Assert.DoesNotContain("[Previous]", o[1]);
 			Assert.Contains("  ENERGY\n", o[5]);
@@ -58,6 +59,8 @@ namespace HexTactics.Tests
 			Assert.Contains("== RulesMenu\n  ENERGY\n", o[14]);
 			Assert.Contains("== MainMenu", o[16]);
 			Assert.DoesNotContain("RulesMenu", o[16]);
+			Assert.Contains("> [Credits] CREDITS", o[19]);
+			Assert.Contains("> [Credits] CREDITS", o[22]); // Submit opened the credits again, BACK closed them
 		}
 	}
 }

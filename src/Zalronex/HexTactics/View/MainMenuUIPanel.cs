@@ -159,6 +159,7 @@ namespace Zalronex.HexTactics.View
             m_CreditsPanel.SetActive(false);
             m_ButtonsPanel.SetActive(true);
             m_Logo.SetActive(true);
+            m_ButtonToBeReselectedAfterCredits.Select();
         }
 
         public void UI_ToggleSound()
