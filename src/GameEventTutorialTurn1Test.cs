@@ -49,16 +49,17 @@ using Zalronex.HexTactics.Core;
         }
 
         /// <summary>
-        /// Only the pawn on LocationIDPawn may be selected; acceptance moves State to 1 for
-        /// OnSelected.
+        /// Only the pawn on LocationIDPawn may be selected; its first acceptance moves State from 0
+        /// to 1 for OnSelected.
         /// </summary>
         public override bool TrySelected(Unit pawn)
         {
             var result = pawn.Location.LocationId == LocationIDPawn;
 
-            if (result)
+            if (result && State == 0)
             {
-                // Set only on success, so a refused pick leaves State unchanged.
+                // Set only on success while waiting for the pawn, so a refused pick or a later pick
+                // of the same pawn leaves State unchanged and the sequence is not started again.
                 State = 1;
             }
             

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using Zalronex.HexTactics.Core;
 using Zalronex.HexTactics.View;
 
 namespace HexTactics.Tests
@@ -52,6 +53,25 @@ namespace HexTactics.Tests
 		{
 			Play(Walk());
 			Assert.Contains("[Tutorial] TUTORIAL", m_Screen.ToString());
+		}
+
+		/// <summary>
+		/// The turn one event that counts its messages in State (no scene holds it): picking its pawn again once they
+		/// have started (State 3 to 7) leaves State alone, so OnSelected does not start them a second time.
+		/// </summary>
+		[Fact]
+		public void TurnOneTestEventStartsItsMessagesOnlyOnTheFirstPickOfItsPawn()
+		{
+			EngineHost.Reset();
+			var turn1 = new GameObject("Turn1").AddComponent<GameEventTutorialTurn1Test>();
+			var pawn = new Unit { Location = new Location(101) };
+			turn1.State = 0;
+			Assert.True(turn1.TrySelected(pawn));
+			Assert.Equal(1, turn1.State);
+			turn1.State = 5;
+			Assert.True(turn1.TrySelected(pawn));
+			Assert.Equal(5, turn1.State);
+			EngineHost.Reset();
 		}
 
 		IEnumerable<string> Walk()
