@@ -19,12 +19,16 @@ using Zalronex.HexTactics.View;
         }
 
         /// <summary>
-        /// All five indicators are removed even if the coroutine has not added them yet, so leaving
-        /// early leaves none behind.
+        /// The coroutine is stopped and all five indicators are removed even if it has not added them
+        /// yet, so leaving early leaves none behind.
         /// </summary>
         public override void Deactivate()
         {
             base.Deactivate();
+            if (commandsTutorial != null)
+            {
+                StopCoroutine(commandsTutorial);
+            }
             var playerActivationView = PlayerActivationView.GetInstance();
             playerActivationView.RemoveTutorialIndicator(EPlayerAction.Attack);
             playerActivationView.RemoveTutorialIndicator(EPlayerAction.Disable);
