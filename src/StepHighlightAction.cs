@@ -44,6 +44,11 @@ using Zalronex.HexTactics.View;
         public override void Deactivate()
         {
             base.Deactivate();
+            // A timed message still waiting must not advance the tutorial after this step ended.
+            if (showInfo != null)
+            {
+                StopCoroutine(showInfo);
+            }
 
             var playerActivationView = PlayerActivationView.GetInstance();
             playerActivationView = PlayerActivationView.GetInstance();
