@@ -67,7 +67,7 @@ public class TutorialInfoFade : MonoBehaviour
         while (tm < duration)
         {
             // With opacity 0.8 and duration 2 s, at 1 s the ratio is 0.5 and alpha is 0.4. With a
-            // zero duration the loop is skipped and alpha stays 0.
+            // zero duration the loop is skipped and alpha is set to the opacity at once.
             var ratio = tm / duration;
             myImageColor.a = opacity * ratio;
             myImage.color = myImageColor;
@@ -76,6 +76,8 @@ public class TutorialInfoFade : MonoBehaviour
             yield return new WaitForEndOfFrame();
         }
 
+        myImageColor.a = opacity;
+        myImage.color = myImageColor;
         yield return null;
     }
 }
