@@ -27,10 +27,13 @@ namespace Zalronex.Core.AI
 
 		public override void DeactivateNode()
 		{
+			// Only an active node holds the lock; deactivating an inactive one leaves the flag to
+			// whichever agent holds it now.
+			bool wasActive = m_IsActive;
 			base.DeactivateNode();
 			GlobalBlackBoard bb = GlobalBlackBoard.GetInstance();
 			// The instance is checked here because deactivation can run during teardown.
-			if (bb != null)
+			if (bb != null && wasActive)
 			{
 				bb.SetEntry(m_BBEntryName, false);
 			}

@@ -17,14 +17,15 @@ namespace Zalronex.Core.AI
 		{
 			if (!base.IfCanActivate()) { return false; }
 
-			return true;
+			// The node can run only once a Transform is stored under the source name.
+			return m_OwnerTree.Owner.BlackBoard.GetEntry<Transform>(m_FromBBEntryName) != null;
 		}
 
 		//--
 
 		public override void ActivateNode()
 		{
-			// A missing entry gives null, and reading its position would then throw.
+			// IfCanActivate has checked that the entry holds a Transform.
 			Transform entry = m_OwnerTree.Owner.BlackBoard.GetEntry<Transform>(m_FromBBEntryName);
             
 			m_OwnerTree.Owner.BlackBoard.SetEntry(m_ToBBEntryName, entry.position);

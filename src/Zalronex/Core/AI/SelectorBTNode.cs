@@ -108,15 +108,15 @@ namespace Zalronex.Core.AI
 		{
 			base.OnChildCompleted(child, status);
 			child.DeactivateNode();
-			// A mismatch reports Fail but still falls through to Success, so the parent receives
-			// two completions.
+			// A mismatch reports Fail alone; otherwise the active child's status is passed up.
 			if(child != Children[m_ActiveChild])
 			{
 				Debug.LogError("Not active child completed! Active was " + m_ActiveChild + ", completed " + child);
 				Complete(ENodeStatus.Fail);
+				return;
 			}
 
-			Complete(ENodeStatus.Success);
+			Complete(status);
 		}
 
 		public override void DeactivateNode()

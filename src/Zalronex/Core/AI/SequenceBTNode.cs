@@ -45,6 +45,7 @@ namespace Zalronex.Core.AI
 			{
 				Debug.LogError("Not active child completed! Active was " + m_ActiveChild + ", completed " + child);
 				Complete(ENodeStatus.Fail);
+				return;
 			}
 
 			if(status == ENodeStatus.Success)
