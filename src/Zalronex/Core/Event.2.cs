@@ -119,7 +119,7 @@ namespace Zalronex.Core
                 {
                     var oldValue = m_Value;
                     m_Value = value;
-                    OnValueChanged.Invoke(oldValue, this);
+                    OnValueChanged?.Invoke(oldValue, this);
                 }    
             }
         }

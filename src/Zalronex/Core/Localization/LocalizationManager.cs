@@ -117,7 +117,7 @@ namespace Zalronex.Core.Localization
                 // treated as language names.
                 for (int i = 2; i < file.Header.Values.Length; i++)
                 {
-                    AvailableLanguages.Add(file.Header[i]);
+                    AvailableLanguages.AddUnique(file.Header[i]);
                 }
             }
             LoadLanguage(file, language);

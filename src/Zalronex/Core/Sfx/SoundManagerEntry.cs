@@ -97,8 +97,8 @@ namespace Zalronex.Core.Sfx
         public void Play(float channelVolume, ESoundTransitionMode transition)
         {
             // If we just need to play sound and don't touch
-            // if it is already playing
-            if (AudioSource.isPlaying && !m_RestartOnReCall) return;
+            // if it is already playing (unless it is fading out)
+            if (AudioSource.isPlaying && !m_RestartOnReCall && (m_VolumeFade == null || m_TargetVolumeFadeValue != 0)) return;
 
             // Stored before the transition branch so both instant and faded playback multiply by
             // the same channel volume.
@@ -106,8 +106,11 @@ namespace Zalronex.Core.Sfx
 
             if (transition == ESoundTransitionMode.Instant)
             {
-                // Instant playback sets the fade value to full, for example base 0.8 and channel
-                // 0.5 give volume 0.4.
+                // Instant playback ends a running fade and sets the fade value to full, for
+                // example base 0.8 and channel 0.5 give volume 0.4.
+                if (m_VolumeFade != null)
+                    StopCoroutine(m_VolumeFade);
+                m_VolumeFade = null;
                 m_CurrentVolumeFadeValue = 1;
                 AudioSource.volume = CalculateVolume();
             }
