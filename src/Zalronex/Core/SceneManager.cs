@@ -86,11 +86,15 @@ namespace Zalronex.Core
             };
 
             // The active scene is unloaded only if it is not the global scene; the next scene
-            // loads in HandleSceneUnloaded after that unload.
-            if (activeScene.name != m_GlobalScene.name)
+            // loads in HandleSceneUnloaded after that unload, or at once with nothing to unload.
+            if (activeScene.name != m_GlobalSceneName)
             {
                 UnitySceneManager.SetActiveScene(m_GlobalScene);
                 UnitySceneManager.UnloadSceneAsync(activeScene);
+            }
+            else
+            {
+                UnitySceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
             }
         }
 

@@ -50,7 +50,7 @@ namespace Zalronex.Core.UI
                 // The owner must be set before Show because the transition speed is read from it.
                 panel.Initialize(this);
                 panel.Show(callback);
-                // Showing a panel that is already visible still pushes it again.
+                // Showing a panel that is already stacked moves it to the top of the stack.
                 AddToInteractionStack(panel);
             }
         }
@@ -100,6 +100,8 @@ namespace Zalronex.Core.UI
             // Ignore uninteractable panel
             if (!panel.IsInteractable)
                 return;
+            // A panel is stacked once, so one hide takes it off the stack.
+            m_InteractionStack.Remove(panel);
 
             if (m_InteractionStack.Count > 0)
             {
