@@ -13,6 +13,7 @@ using Zalronex.Core;
 using Zalronex.Core.AI;
 using Zalronex.Core.Localization;
 using Zalronex.Core.Sfx;
+using Zalronex.Core.UI;
 using View = Zalronex.HexTactics.View;
 
 namespace HexTactics.Tests
@@ -160,6 +161,34 @@ namespace HexTactics.Tests
 			Assert.Equal('N', State(a));
 			Assert.True(global.GetEntry<bool>("busy"));
 			Assert.Equal(targetA.position, a.BlackBoard.GetEntry<Vector3>("goal"));
+
+			// While A holds the lock, C's tree: Root -> sequence [selector [copy "nothing" -> wait, sequence [wait 0.1 s,
+			// lock "busy" -> wait]], wait "After"]. No Transform is stored as "nothing" and the lock is taken, so the
+			// selector fails, "After" never runs and A keeps its lock.
+			AIBehTree other = EngineHost.Prefab(() =>
+			{
+				AIBehTree tree = Add<AIBehTree>("Tree2");
+				RootBTNode root = Node<RootBTNode>(tree, null, "Root");
+				SceneKit.Set(tree, "m_RootNode", root);
+				var outer = Node<SequenceBTNode>(tree, root, "Outer");
+				var select = Node<SelectorBTNode>(tree, outer, "Select");
+				var copy = Node<CopyPositionFromTransformBTDecorator>(tree, select, "Copy", ("m_FromBBEntryName", "nothing"), ("m_ToBBEntryName", "goal"));
+				Node<WaitBTNode>(tree, copy, "Copied", ("m_Timeout", 1f));
+				var steps = Node<SequenceBTNode>(tree, select, "Steps");
+				Node<WaitBTNode>(tree, steps, "Step", ("m_Timeout", 0.1f));
+				Node<WaitBTNode>(tree, Node<BoolBBLockBTDecorator>(tree, steps, "Lock", ("m_BBEntryName", "busy")), "Locked", ("m_Timeout", 1f));
+				Node<WaitBTNode>(tree, outer, "After", ("m_Timeout", 1f));
+				return tree.gameObject;
+			}).GetComponent<AIBehTree>();
+			AIAgent c = Agent("C", Vector3.zero, other, targetA);
+			bool after = false, freed = false;
+			for (float end = Time.time + 0.35f; Time.time < end; after |= Active(c, "After"), freed |= !global.GetEntry<bool>("busy"))
+			{
+				EngineHost.Frame();
+			}
+			Assert.False(after);
+			Assert.False(freed);
+			Assert.Equal('N', State(a));
 			NoErrors();
 		}
 
@@ -257,6 +286,31 @@ namespace HexTactics.Tests
 			Assert.Equal("Taktyka", quit.text);
 			quitText.LocalizationKey = null;
 			Assert.Equal("KEY NOT DEFINED", quit.text);
+			NoErrors();
+		}
+
+		// ---- scenes and panels ----
+
+		[Fact]
+		public void ScenesAndPanels_TheFirstLoadFromTheGlobalSceneRunsAndOneHideGivesFocusBack()
+		{
+			// Started from the global scene, the menu's first load has nothing to unload and still loads the menu.
+			Scenes.RegisterAll();
+			UnityEngine.SceneManagement.SceneManager.LoadScene("GlobalScene");
+			EngineHost.RunFor(1f);
+			Assert.Equal(View.GameConsts.MainMenuScene, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			var ui = View.HTUIManager.GetHTInstance();
+			UIPanel menu = GlobalScene.Panels.First(p => p.name == "MainMenu"), rules = GlobalScene.Panels.First(p => p.name == "RulesMenu");
+			Assert.True(menu.HasInteactionFocus);
+
+			// A panel shown twice leaves with one hide and the panel below gets the focus back.
+			ui.ShowPanel(View.EPanelId.RulesMenu);
+			ui.ShowPanel(View.EPanelId.RulesMenu);
+			EngineHost.Frame();
+			ui.HidePanel(View.EPanelId.RulesMenu, true);
+			Assert.False(rules.HasInteactionFocus);
+			Assert.True(menu.HasInteactionFocus);
+			Assert.Equal("SinglePlayer", EventSystem.current.currentSelectedGameObject.name);
 			NoErrors();
 		}
 
@@ -360,6 +414,11 @@ namespace HexTactics.Tests
 			SceneKit.Obj("Item", root);
 			Assert.Same(deep, root.RecursiveFind("Item"));
 			Assert.Null(deep.RecursiveFind("Item"));
+
+			// A value left at its default, with no event made, still takes a new value.
+			var flag = new VerboseValue<bool>();
+			flag.Value = true;
+			Assert.True(flag.Value);
 			NoErrors();
 		}
 
@@ -414,6 +473,14 @@ namespace HexTactics.Tests
 			EngineHost.RunFor(0.35f);
 			Assert.False(music.isPlaying);
 			Assert.Equal(0f, music.volume);
+			// An instant start during a smooth stop ends the fade-out: the music plays on at full volume.
+			snd.SendStartEvent("MUSIC");
+			snd.SendStopEvent(smooth);
+			EngineHost.RunFor(0.25f);
+			snd.SendStartEvent("MUSIC");
+			EngineHost.RunFor(0.5f);
+			Assert.True(music.isPlaying);
+			Assert.Equal(0.5f, music.volume);
 			snd.SendStopEvent(new SoundEventParam { Event = SoundEvent.UI_BUTTON_SELECTED });
 			Assert.False(click.isPlaying);
 			NoErrors();
