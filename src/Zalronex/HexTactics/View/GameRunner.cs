@@ -42,8 +42,8 @@ namespace Zalronex.HexTactics.View
 			gameEvents = new List<GameEvent>(GetComponentsInChildren<GameEvent>());
 
 			GameDefinition gameDefinition = null;
-			// Loading a save requires s_Settings; SetupControllers later reads it without a null
-			// check.
+			// Loading a save requires s_Settings; without it SetupControllers keeps the scene's
+			// controllers.
 			if (s_Settings != null && s_Settings.GameSave != null)
 			{
 				gameDefinition = s_Settings.GameSave.GameDefinition;
@@ -95,7 +95,7 @@ namespace Zalronex.HexTactics.View
 
 		private void SetupControllers()
 		{
-			if (!m_ControllersSet)
+			if (!m_ControllersSet && s_Settings != null)
 			{
 				m_Controllers[0] = s_Settings.Player1Controller;
 				m_Controllers[1] = s_Settings.Player2Controller;
