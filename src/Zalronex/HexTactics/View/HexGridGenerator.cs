@@ -107,11 +107,14 @@ namespace Zalronex.HexTactics.View
 
 
 		/// <summary>
-		/// The key is x*100 + y*10 + z. For example, (1, -1, 0) gives 90.
+		/// The key is x*b*b + y*b + z, where b = 2*m_Size + 3 is the count of values a coordinate
+		/// takes on the board and beside it, so no two coordinates share a key. For example, with
+		/// m_Size 4, (1, -1, 0) gives 110.
 		/// </summary>
 		private int GenerateHash(Vector3 v)
 		{
-			int x = (int)((v.x * 100f) + (v.y * 10f) + v.z);
+			int b = 2 * m_Size + 3;
+			int x = (int)((v.x * b * b) + (v.y * b) + v.z);
 			return x;
 		}
 
