@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using HexTactics.Host;
+using UnityEngine;
 using Xunit;
+using Zalronex.HexTactics.View;
 
 namespace HexTactics.Tests
 {
@@ -61,6 +64,41 @@ namespace HexTactics.Tests
 			Assert.DoesNotContain("RulesMenu", o[16]);
 			Assert.Contains("> [Credits] CREDITS", o[19]);
 			Assert.Contains("> [Credits] CREDITS", o[22]); // Submit opened the credits again, BACK closed them
+		}
+
+		/// <summary>
+		/// A world scene opened on its own, as the editor opens it (no menu set the game's settings), and what a
+		/// scene file may hold besides: an object shown per platform, a hex board of radius 5.
+		/// </summary>
+		[Fact]
+		public void AWorldSceneOpenedOnItsOwnStartsAndBuildsWhatItsFileHolds()
+		{
+			GameObject readout = null;
+			List<LocationView> hex = null;
+			Play(Script());
+			IEnumerable<string> Script()
+			{
+				GameRunner.s_Settings = null;
+				Zalronex.Core.Singleton<Zalronex.Core.SceneManager>.GetInstance().LoadScene(GameConsts.HexWorldScene);
+				yield return "wait 2";
+				// An object shown on the PC but not on Android.
+				readout = SceneKit.Obj("Readout");
+				SceneKit.Set(readout.AddComponent(GlobalScene.Internal("PlatformVisibilitySwitcher")), "m_Android", false);
+				// The hex generator at radius 5, with the scene's location prefab.
+				var gen = SceneKit.Add<HexGridGenerator>(SceneKit.Obj("Hex5"));
+				var prefab = typeof(BaseWorldGenerator).GetField("m_LocationPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+				SceneKit.Set(gen, "m_LocationPrefab", prefab.GetValue(GameRunner.GetInstance().World));
+				SceneKit.Set(gen, "m_Locations", hex = new List<LocationView>());
+				SceneKit.Set(gen, "m_LocationsRoot", SceneKit.Obj("Locations", gen.transform).transform);
+				SceneKit.Set(gen, "m_Size", 5);
+				gen.GenerateGrid();
+				yield return "wait 1";
+			}
+			Assert.Equal(0, GameRunner.GetInstance().Game.TurnsManager.m_ActivePlayer); // the game started, red to move
+			Assert.True(readout.activeSelf);
+			Assert.Equal(91, hex.Count);
+			// Tiles stand 1.1 apart; each links only the tiles beside it.
+			Assert.All(hex, l => Assert.All(l.Neighbours, n => Assert.True((n.transform.position - l.transform.position).magnitude < 1.2f)));
 		}
 	}
 }

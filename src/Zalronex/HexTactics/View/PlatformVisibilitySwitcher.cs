@@ -21,9 +21,20 @@ namespace Zalronex.HexTactics.View
 
         void Start()
         {
-            // Starts hidden, so the object stays inactive unless the flag check below shows it.
+            // Starts hidden, so the object stays inactive unless the flag of the platform it runs
+            // on shows it. A build for none of the named platforms counts as PC.
             Hide();
+#if UNITY_EDITOR
+            if (m_UnityEditor)
+#elif UNITY_ANDROID
             if (m_Android)
+#elif UNITY_IOS
+            if (m_IOS)
+#elif UNITY_SWITCH
+            if (m_NintendoSwitch)
+#else
+            if (m_PC)
+#endif
             {
                 Show();
             }
