@@ -233,6 +233,7 @@ namespace Zalronex.HexTactics.View
                     l.UpdateColor();
                 });
                 m_SelectionLimited.Clear();
+                m_SelectionLimited = null;
             }
         }
 
@@ -355,7 +356,7 @@ namespace Zalronex.HexTactics.View
             Vector3 dirCross = new Vector3(directionVector.y, 0, -directionVector.x).normalized * 0.1f;
 
             var things = Physics.RaycastAll(currentLocation.transform.position, dir, 10);
-            var thingsCross = Physics.RaycastAll(currentLocation.transform.position + dirCross, dir + dirCross, 10);
+            var thingsCross = Physics.RaycastAll(currentLocation.transform.position + dirCross, dir, 10);
 
             var all = new RaycastHit[things.Length + thingsCross.Length];
             things.CopyTo(all, 0);
