@@ -126,12 +126,16 @@ namespace HexTactics.Tests
 		public void VersusHandsTheTurnOverBetweenThePads()
 		{
 			var seen = new List<string>();
+			bool sparkling = true;
 			Play(Script());
 			IEnumerable<string> Script()
 			{
 				yield return "click Multiplayer";
 				yield return "click Play";
 				yield return "wait 2";
+				// A location highlighted in red's turn and unhighlighted in blue's stops its red sparkles.
+				var spot = GameRunner.GetInstance().World.FindLocation(304);
+				spot.SetHighlighted(true);
 				foreach (var c in new[] { "press Accept_p1", "press Accept_p0", "press Cancel_p0", "hold Pass_p0 1", "hold Pass_p0 1", "press Accept_p1" })
 				{
 					yield return c;
@@ -139,6 +143,8 @@ namespace HexTactics.Tests
 					yield return "show";
 					seen.Add(Screen());
 				}
+				spot.SetHighlighted(false);
+				sparkling = spot.transform.Find("SelectionRed").GetComponent<ParticleSystem>().isPlaying;
 			}
 
 			Assert.Contains("hud: RED TURN (player 1)", seen[0]);
@@ -148,12 +154,15 @@ namespace HexTactics.Tests
 			Assert.Contains("hud: BLUE TURN (player 2)", seen[3]);
 			Assert.Contains("hud: BLUE TURN (player 2)", seen[4]);
 			Assert.Contains("unit at 502 selected", seen[5]);
+			Assert.False(sparkling);
 		}
 
 		[Fact]
 		public void RestartReloadsTheSameWorldAfresh()
 		{
 			string before = null, after = null;
+			bool moved = false;
+			BasePawn emptied = null;
 			Play(Script());
 			IEnumerable<string> Script()
 			{
@@ -163,7 +172,19 @@ namespace HexTactics.Tests
 				yield return "wait 2";
 				yield return "tap 101";
 				yield return "click Spawn";
+				// With the offered locations cleared, the stick moves the cursor freely again.
+				var selector = GameRunner.GetInstance().GetActivePlayerUnityController().LocationSelector;
+				var cursor = selector.m_CurrentSelection;
+				selector.ClearAvailables();
+				yield return "axis AxisHorizontal_p0 1";
+				yield return "axis AxisHorizontal_p0 0";
+				moved = selector.m_CurrentSelection != cursor;
 				yield return "tap 102";
+				// The new unit attacks the first one, which is destroyed.
+				yield return "tap 102";
+				yield return "click Attack";
+				yield return "tap 101";
+				emptied = GameRunner.GetInstance().World.FindLocation(101).PawnInside;
 				yield return "press Exit_p0";
 				Screen();
 				yield return "show";
@@ -175,7 +196,10 @@ namespace HexTactics.Tests
 			}
 
 			Assert.Contains("== LeaveGameConfirm", before);
+			Assert.True(moved);
+			Assert.Null(emptied);
 			Assert.Contains("102: player 1's unit", before);
+			Assert.DoesNotContain("101: player 1's unit", before);
 			Assert.Contains("board (GridCampaign_1)", after);
 			Assert.DoesNotContain("LeaveGameConfirm", after);
 			Assert.DoesNotContain("102: player 1's unit", after);

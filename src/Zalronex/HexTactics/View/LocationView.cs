@@ -132,7 +132,7 @@ namespace Zalronex.HexTactics.View
         }
 
         /// <summary>
-        /// The particle colour follows the active player. Player 0 gets red and any other id gets
+        /// Playing starts the active player's colour. Player 0 gets red and any other id gets
         /// blue. An exception from the lookup is logged and swallowed, so a missing runner leaves
         /// the particles unchanged.
         /// </summary>
@@ -148,8 +148,11 @@ namespace Zalronex.HexTactics.View
                 }
                 else
                 {
-                    particles.Stop();
-                    particles.gameObject.SetActive(false);
+                    // Both colours stop, as the turn may have passed since the particles started.
+                    m_SelectionParticlesRed.Stop();
+                    m_SelectionParticlesRed.gameObject.SetActive(false);
+                    m_SelectionParticlesBlue.Stop();
+                    m_SelectionParticlesBlue.gameObject.SetActive(false);
                 }
             }
             catch (Exception ex)
@@ -220,8 +223,8 @@ namespace Zalronex.HexTactics.View
         }
 
         /// <summary>
-        /// Lives are cleared with null. The look is told before listeners so they see the updated
-        /// visuals. PawnInside is not cleared here.
+        /// Lives are cleared with null. The look is told and PawnInside cleared before listeners,
+        /// so they see the updated visuals and an empty location.
         /// </summary>
         void HandlePawnRemoved()
         {
@@ -234,6 +237,7 @@ namespace Zalronex.HexTactics.View
             {
                 m_CurrentAppereance.UnitRemoved();
             }
+            PawnInside = null;
             OnPawnRemoved.Invoke(this);
         }
 
