@@ -59,6 +59,8 @@ namespace Zalronex.HexTactics.View
         public override void OnLeave()
         {
             base.OnLeave();
+
+            HTUIManager.GetHTInstance().HidePanel(EPanelId.MultiPlayerMenu, false);
         }
     }
 }
