@@ -23,8 +23,14 @@ namespace Zalronex.HexTactics.View
 
         public void UI_Cancel()
         {
-            // Cancelling is ignored in the tutorial. With no GlobalGameController instance, the
-            // choice is cleared without that check.
+            // Cancelling is ignored in the tutorial, and, as in UI_Pass, when the active player has no
+            // Unity controller. With no GlobalGameController instance, the choice is cleared
+            // without the tutorial check.
+            if(Singleton<GameRunner>.GetInstance().GetActivePlayerUnityController() == null)
+            {
+                return;
+            }
+
             if(Singleton<GlobalGameController>.GetInstance())
             {
                 if(Singleton<GlobalGameController>.GetInstance().m_IsTutorial)
