@@ -77,8 +77,8 @@ namespace Zalronex.HexTactics.View
         private void DestroyEnergyMarker(LocationView locationView)
         {
             LocationAppereanceFace face = FindFaceForNeighbour(locationView);
-            // Nothing happens if this face has no marker.
-            if(!m_EnergyMarkersInstances.ContainsKey(face))
+            // Nothing happens if no face points at the neighbour or this face has no marker.
+            if(face == null || !m_EnergyMarkersInstances.ContainsKey(face))
                 return;
 
             if(face != null)
