@@ -104,6 +104,9 @@ namespace HexTactics.Tests
 				yield return "click SinglePlayer";
 				yield return "click Debug";
 				yield return "click Play";
+				yield return "wait 1";
+				// No human side to deselect for: the shown CANCEL button does nothing.
+				yield return "click Deselect";
 				// The bots think on their own threads, in real time.
 				for (var clock = System.Diagnostics.Stopwatch.StartNew(); clock.Elapsed.TotalMinutes < 3 && Game.GameResults == null;)
 				{
@@ -208,6 +211,34 @@ namespace HexTactics.Tests
 			Assert.Contains("== LeaveGameConfirm", seen[3]);
 			Assert.StartsWith("== CampaignPanel", seen[4]);
 			Assert.DoesNotContain("board", seen[4]);
+		}
+
+		[Fact]
+		public void AUnitKilledNextToAnHQWithoutSideFacesLeavesTheBoardPlayable()
+		{
+			string after = null;
+			Play(Script());
+			IEnumerable<string> Script()
+			{
+				// Red spawns its way to BLUE's unit beside BLUE's HQ, while BLUE passes.
+				foreach (var c in new[] { "click Multiplayer", "click Play", "wait 2", "tap 102", "click Spawn", "tap 202", "tap 202", "click Spawn", "tap 302",
+					"click Pass", "wait 2", "click Pass", "wait 2", "click Pass", "wait 2", "click Pass", "wait 2", "tap 302", "click Spawn", "tap 402",
+					"click Pass", "wait 2", "click Pass", "wait 2" })
+				{
+					yield return c;
+				}
+				// The HQ tile made without side faces: no face points at any neighbour.
+				HexTactics.Host.SceneKit.Set(GameRunner.GetInstance().World.FindLocation(602).Appereance, "m_Faces", new LocationAppereanceFace[0]);
+				yield return "tap 402";
+				yield return "click Attack";
+				yield return "tap 502";
+				Screen();
+				yield return "show";
+				after = Screen();
+			}
+
+			Assert.Contains(" 2:HQ1      102:1L1     202:1L1     302:1L1     402:1L1z    >502        602:HQ2\n", after);
+			Assert.Contains("hud: RED TURN (player 1), waiting for your move", after);
 		}
 	}
 }
