@@ -510,6 +510,19 @@ namespace HexTactics.Tests
 			EngineHost.RunFor(0.6f);
 			Assert.Equal(Vector2.zero, pages.offsetMin);
 			Assert.Equal(0f, page1.offsetMin.x);
+			// A touch drag that rests for a frame midway carries the pages on, and they ease back when let go.
+			foreach (var (x, phase) in new[] { (800, TouchPhase.Began), (700, TouchPhase.Moved), (700, TouchPhase.Stationary), (600, TouchPhase.Moved), (600, TouchPhase.Ended) })
+			{
+				if (phase == TouchPhase.Ended)
+				{
+					Assert.Equal(new Vector2(-200, 0), pages.offsetMin);
+				}
+				Input.SetMousePosition(new Vector3(x, 360, 0));
+				Input.SetTouches(new[] { new Touch { position = new Vector2(x, 360), phase = phase } });
+				EngineHost.Frame();
+			}
+			EngineHost.RunFor(0.6f);
+			Assert.Equal(Vector2.zero, pages.offsetMin);
 			// A quick swipe to the left turns to the next page, one to the right back.
 			Swipe(-450);
 			Assert.Equal(-1280f, page1.offsetMin.x);
@@ -530,6 +543,13 @@ namespace HexTactics.Tests
 			Assert.False(Camera.main.GetComponent<UnityStandardAssets.ImageEffects.Antialiasing>().enabled);
 			Assert.True(Camera.main.GetComponent<UnityStandardAssets.ImageEffects.Bloom>().enabled);
 			Assert.EndsWith("LBS : \n", Named<Text>("GameStatsDebug").text);
+			// A camera set to drop bloom turns both its bloom effects off.
+			var bloomCamera = new GameObject("BloomCamera");
+			bloomCamera.SetActive(false);
+			var bloomOptimized = bloomCamera.AddComponent<UnityStandardAssets.ImageEffects.BloomOptimized>();
+			SceneKit.Set(bloomCamera.AddComponent<Zalronex.View.DisableImageEffectsOnMobile>(), "m_DisableBloom", true);
+			bloomCamera.SetActive(true);
+			Assert.False(bloomOptimized.enabled);
 			NoErrors();
 		}
 	}

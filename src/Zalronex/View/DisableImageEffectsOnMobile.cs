@@ -20,7 +20,7 @@ public class DisableImageEffectsOnMobile : MonoBehaviour {
 			bloom.enabled = false;
 		}
 		if ((m_DisableBloom) && bloomOptimized!=null) {
-			bloomOptimized.enabled = true;
+			bloomOptimized.enabled = false;
 		}
 		UnityStandardAssets.ImageEffects.Antialiasing aa = GetComponent<UnityStandardAssets.ImageEffects.Antialiasing> ();
 		if ((m_DisableAA) && aa!=null) {

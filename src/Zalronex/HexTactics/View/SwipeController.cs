@@ -90,8 +90,8 @@ namespace Zalronex.HexTactics.View
                     case TouchPhase.Began:
                         OnStickyTouchStart();
                         break;
-                    // A stationary touch also ends the sticky drag and starts the panel's return.
-                    case TouchPhase.Stationary:
+                    // A cancelled touch also ends the sticky drag and starts the panel's return.
+                    case TouchPhase.Canceled:
                         OnStickyTouchEnd();
                         break;
                     case TouchPhase.Ended:
