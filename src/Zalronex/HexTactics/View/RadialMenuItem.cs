@@ -162,14 +162,15 @@ namespace Zalronex.HexTactics.View
         }
 
         /// <summary>
-        /// Fades the glow out from its current alpha. The content is set white immediately, and the
-        /// coroutine then keeps lerping it toward white as well.
+        /// Fades the glow out from its current alpha and leaves the item unhighlighted. The content
+        /// is set white immediately, before the coroutine takes it as its start color.
         /// </summary>
         public void Clear()
         {
+            m_IsHighlighted = false;
             this.StopAllCoroutines();
-            StartCoroutine(Co_ChangeHighlightVisuals(0f, Color.white, true));
             SetContentColor(Color.white);
+            StartCoroutine(Co_ChangeHighlightVisuals(0f, Color.white, true));
         }
         #endregion
 
