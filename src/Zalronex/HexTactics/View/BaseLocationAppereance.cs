@@ -24,6 +24,7 @@ namespace Zalronex.HexTactics.View
         [SerializeField]
         int m_MainColorMaterialIndex;
         Material m_MainColorMaterial;
+        Material[] m_Materials = new Material[0];
 
         protected LocationView m_LocationView;
         Color m_WantedMainColor;
@@ -36,7 +37,8 @@ namespace Zalronex.HexTactics.View
         public virtual void InitAppereance(LocationView location, Game game)
         {
             // Renderer.materials gives per-renderer instances, which OnDestroy must destroy.
-            m_MainColorMaterial = m_Renderer.materials[m_MainColorMaterialIndex];
+            m_Materials = m_Renderer.materials;
+            m_MainColorMaterial = m_Materials[m_MainColorMaterialIndex];
             m_LocationView = location;
             m_WantedMainColor = ViewGlobalParams.GetInstance().Params.LocationViewParams.LocationDefaultColor;
         }
@@ -156,7 +158,8 @@ namespace Zalronex.HexTactics.View
             c.g = c1.y;
             c.b = c1.z;
             ApplyMainColor(c);
-            ApplyEmissionColor(c);
+            // Only highlighted or available tiles glow while they ease.
+            ApplyEmissionColor(Color.black);
 
             if(m_LocationView.HasState(LocationView.ELocationState.Highlighted) || m_LocationView.HasState(LocationView.ELocationState.Available))
             {
@@ -177,7 +180,10 @@ namespace Zalronex.HexTactics.View
 
         protected virtual void OnDestroy()
         {
-            Destroy(m_MainColorMaterial);
+            foreach (Material material in m_Materials)
+            {
+                Destroy(material);
+            }
         }
         #endregion Coloring
     }
