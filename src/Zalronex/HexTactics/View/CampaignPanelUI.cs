@@ -258,7 +258,10 @@ namespace Zalronex.HexTactics.View
 
         private void SlideToPage(int pageIndex, bool dontReselectPanel = false)
         {
-            // The slide interpolates from the scroll offset captured at this moment.
+            // The slide interpolates from the scroll offset captured at this moment. A slide still
+            // running is stopped, and progress starts again from 0.
+            this.StopAllCoroutines();
+            m_SliderAlpha = 0;
             m_OriginalPageOffset = m_CurrentPageOffset;
             m_SlideInProgress = true;
             m_NextButton.gameObject.SetActive(true);
