@@ -86,12 +86,12 @@ namespace Zalronex.HexTactics.View
             EPlayerAction sAction = m_ActionMapping[(int)index];
             BasePlayerAction action = m_Game.PlayerActionsManager[sAction];
             
-            // The game runner may veto the choice before the controller is asked to act on it.
-            if (!GameRunner.GetInstance().TrySelected(action))
-                return;
-
             GameRunner runner = GameRunner.GetInstance();
             if (runner == null)
+                return;
+
+            // The game runner may veto the choice before the controller is asked to act on it.
+            if (!runner.TrySelected(action))
                 return;
 
             UnityPlayerControllerImpl controller = runner.GetActivePlayerUnityController();
