@@ -146,6 +146,10 @@ namespace Zalronex.HexTactics.View
 
                 GameRunner.GetInstance().OnAction(locationView);
             }
+            else if (checkOnly)
+            {
+                GameRunner.GetInstance().ChangeSelectedCheckOnly(locationView);
+            }
             else
             {
                 GameRunner.GetInstance().OnSelected(locationView);
