@@ -33,7 +33,7 @@ namespace Zalronex.HexTactics.Core {
 			if (m_Choices.Count == 0) {
 				TurnPass();
 			} else {
-				TurnChoice choice = IfHasPredefinedChoice(choices);
+				TurnChoice choice = IfHasPredefinedChoice(m_Choices);
 				if (choice != null) {
 					MakeTurnChoice(choice);
 				} else {
