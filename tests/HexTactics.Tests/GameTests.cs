@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Reflection;
 using HexTactics.Host;
 using UnityEngine;
 using UnityEngine.UI;
@@ -111,6 +112,48 @@ namespace HexTactics.Tests
 			Player winner = game.GameResults.WinningPlayer;
 			Player loser = game.PlayersManager.GetOtherPlayer(winner.PlayerId);
 			Assert.Contains(winner.Units, u => u.Location.Neighbours.Contains(loser.HQ.Location));
+
+			// Stopped at once, the SmartAI plans nothing, yet still takes the forced choice: its
+			// unit at 2 next to the enemy HQ at 0 attacks it (TestGame.Strip(2): 0-2 over 1-3).
+			GameDefinition definition = TestGame.Strip(2);
+			definition.StartingPlayer = 1;
+			game = TestGame.Create(definition);
+			var waiting = new DummyAIController();
+			game.PlayersManager.Players[0].SetupController(waiting);
+			game.PlayersManager.Players[1].SetupController(new SmartAIPlayerController(Singleton<AIStateNotyfication>.GetInstance()));
+			game.StartGame();
+			for (watch.Restart(); game.GameResults == null && waiting.Choices == null && watch.Elapsed.TotalSeconds < 10;)
+			{
+				game.Update();
+				Singleton<AIStateNotyfication>.GetInstance().UI_CancelThinking();
+				EngineHost.Frame();
+			}
+			Assert.Equal(1, game.GameResults?.WinningPlayer.PlayerId);
+		}
+
+		/// <summary>
+		/// The opponent (player 0) to move on TestGame.Strip(5): 0-2-4-6-8 over 1-3-5-7-9. Its unit
+		/// at 3 takes the AI's HQ at 9 with its third reply: a spawn at 5, one at 7, the attack.
+		/// </summary>
+		[Fact]
+		public void SmartAIScoresTheOpponentsThirdReplyAfterAnyKindOfSecond()
+		{
+			GameDefinition definition = TestGame.Strip(5);
+			definition.Players[0].Units[0].LocationId = 3;
+			definition.Players[0].PlayerEnergy = 10;
+			var game = TestGame.Create(definition);
+			var opponent = new DummyAIController();
+			game.PlayersManager.Players[0].SetupController(opponent);
+			game.PlayersManager.Players[1].SetupController(new DummyAIController());
+			game.StartGame();
+			game.CommandsManager.ExecuteAll();
+
+			var ai = new SmartAIPlayerController(Singleton<AIStateNotyfication>.GetInstance());
+			MethodInfo worstReply = typeof(SmartAIPlayerController).GetMethod("CalculateValueForAIOpponent", BindingFlags.NonPublic | BindingFlags.Instance);
+			Assert.Equal((float)GameEvaluationFunction.LOSE_VALUE, worstReply.Invoke(ai, new object[] { game, 1, 0, opponent.Choices, 0 }));
+			// Each of the three reply levels gave its borrowed game copy back to the pool.
+			object pool = typeof(SmartAIPlayerController).GetField("m_GameInstancePool", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ai);
+			Assert.Equal(3, ((List<Game>)pool.GetType().GetField("m_Pool", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pool)).Count);
 		}
 	}
 }

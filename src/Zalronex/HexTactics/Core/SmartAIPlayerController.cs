@@ -118,7 +118,7 @@ namespace Zalronex.HexTactics.Core {
 			s_Simulations = 0; //DEBUG
 			m_TotalOptions = choices.Count; //raport dla inferfejsu uzytkownika
 			m_SimulatedOptions = 0; //raport dla inferfejsu uzytkownika
-			m_CurrentChoices = null; // The last turn's list is stale and this one belongs to the thread.
+			m_CurrentChoices = new List<TurnChoice>(choices); // Copied before the thread appends its null pass entry.
 
 			m_AIControllerInterface.OnThinkingStarted(); //informacja dla UI
 			// States remembered by a previous run must not prune this run's search.
@@ -126,7 +126,8 @@ namespace Zalronex.HexTactics.Core {
 			m_ThinkingDone = false;
 
 			// The thread owns the choices list from here on; AsyncThink releases it when done, so
-			// it must not be used on this side afterwards. It starts from the queue, once the
+			// it must not be used on this side afterwards (the copy above is read once, by the
+			// forced-choice check right after thinking). It starts from the queue, once the
 			// command that asked for this choice is back in its pool, as the thread uses the pools.
 			Thread th = new Thread(() => AsyncThink(choices));
 			Player.Game.CommandsManager.PushCommand(CallDelegateCommand.GetInstance(th.Start));
@@ -231,7 +232,6 @@ namespace Zalronex.HexTactics.Core {
 				FindPlansToExecute(parentGame, thisPlayerId, otherPlayerId, choices);
 			} catch (Exception e) {
 				m_ThinkingException = e;
-				m_ThinkingDone = true;
 			}
 
 			// Runs even after an exception, so the plan holds whatever results were recorded
@@ -460,12 +460,12 @@ namespace Zalronex.HexTactics.Core {
 				m_DummyOtherController.Choices = null;
 
 				gameLeaf.AISimulationParams.IsSimulationLeaf = true;
-				// With "deep <= limit", these flags are true at the shallow levels where the
-				// category is still simulated.
-				gameLeaf.AISimulationParams.IgnoreSpawn = deep <= SPAWN_IGNORE_DEEP;
-				gameLeaf.AISimulationParams.IgnoreLevelUp = deep <= LEVEL_UP_IGNORE_DEEP;
-				gameLeaf.AISimulationParams.IgnoreDisable = deep <= DISABLE_IGNORE_DEEP;
-				gameLeaf.AISimulationParams.IgnoreMove = deep <= MOVE_IGNORE_DEEP;
+				// These flags are true only beyond each limit, where the category is no longer
+				// simulated.
+				gameLeaf.AISimulationParams.IgnoreSpawn = deep > SPAWN_IGNORE_DEEP;
+				gameLeaf.AISimulationParams.IgnoreLevelUp = deep > LEVEL_UP_IGNORE_DEEP;
+				gameLeaf.AISimulationParams.IgnoreDisable = deep > DISABLE_IGNORE_DEEP;
+				gameLeaf.AISimulationParams.IgnoreMove = deep > MOVE_IGNORE_DEEP;
 
 				MakeTurnChoice(gameLeaf, choice);
 				gameLeaf.CommandsManager.ExecuteAll();
@@ -480,8 +480,8 @@ namespace Zalronex.HexTactics.Core {
 				float result;
 
 				if (deep + 1 == MAX_OPPONENT_THINGKING_DEEP) {
-					// Evaluates parentGame, the state before this reply, not gameLeaf.
-					result = GameEvaluationFunction.CalculateValue(parentGame, aiPlayerId, opponentChoices.Count);
+					// Evaluates gameLeaf, the state after this reply.
+					result = GameEvaluationFunction.CalculateValue(gameLeaf, aiPlayerId, opponentChoices.Count);
 				} else {
 					gameLeaf.CommandsManager.PushCommand(RequestTurnChoiceCommand.GetInstance());
 					gameLeaf.CommandsManager.ExecuteAll();
