@@ -232,6 +232,7 @@ namespace Zalronex.HexTactics.Core {
 				FindPlansToExecute(parentGame, thisPlayerId, otherPlayerId, choices);
 			} catch (Exception e) {
 				m_ThinkingException = e;
+				m_ThinkingDone = true;
 			}
 
 			// Runs even after an exception, so the plan holds whatever results were recorded
