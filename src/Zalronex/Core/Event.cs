@@ -1,3 +1,5 @@
+using System;
+
 namespace Zalronex.Core
 {
 	/// <summary>
@@ -113,6 +115,56 @@ namespace Zalronex.Core
 		internal override void UnBindInternal(object callback)
 		{
 			UnBind((System.Action<T>)callback);
+		}
+	}
+
+	public class Event<T1,T2> : BaseEvent
+	{
+		private event Action<T1, T2> m_Event;
+
+		public void Bind(Action<T1, T2> callback)
+		{
+			m_Event += callback;
+		}
+
+		public void UnBind(Action<T1, T2> callback)
+		{
+			m_Event -= callback;
+		}
+
+		public void Clear()
+		{
+			m_Event = null;
+		}
+
+		public void Invoke(T1 param1, T2 param2)
+		{
+			if (m_Event != null)
+			{
+				m_Event.Invoke(param1, param2);
+			}
+		}
+
+		/// <summary>
+		/// An empty delegate becomes null after the last unbind, so the null check covers the
+		/// no-listener case.
+		/// </summary>
+		public override bool HasBindings()
+		{
+			return m_Event != null && m_Event.GetInvocationList().Length > 0;
+		}
+
+		/// <summary>
+		/// A callback of another delegate type becomes null after the cast.
+		/// </summary>
+		internal override void BindInternal(object callback)
+		{
+			Bind(callback as Action<T1, T2>);
+		}
+
+		internal override void UnBindInternal(object callback)
+		{
+			UnBind(callback as Action<T1, T2>);
 		}
 	}
 }
