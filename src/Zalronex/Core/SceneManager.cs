@@ -53,7 +53,7 @@ namespace Zalronex.Core
             base.Awake();
             UnitySceneManager.sceneLoaded += HandleSceneLoaded;
             UnitySceneManager.sceneUnloaded += HandleSceneUnloaded;
-            UnitySceneManager.activeSceneChanged += HandlectiveSceneChanged;
+            UnitySceneManager.activeSceneChanged += HandleActiveSceneChanged;
         }
 
         void Start()
@@ -105,7 +105,7 @@ namespace Zalronex.Core
                 m_GlobalScene = scene;
             }
 
-            // Activation waits one frame after loading, then HandlectiveSceneChanged completes the
+            // Activation waits one frame after loading, then HandleActiveSceneChanged completes the
             // request.
             if (m_LoadRequest.SceneName == scene.name && m_LoadRequest.State == ESceneLoadRequestState.WaitingForLoad)
             {
@@ -132,7 +132,7 @@ namespace Zalronex.Core
             }
         }
 
-        void HandlectiveSceneChanged(Scene prev, Scene current)
+        void HandleActiveSceneChanged(Scene prev, Scene current)
         {
             if (m_LoadRequest.SceneName == current.name && m_LoadRequest.State == ESceneLoadRequestState.WaitingForActivation)
             {
@@ -153,7 +153,7 @@ namespace Zalronex.Core
             base.OnDestroy();
             UnitySceneManager.sceneLoaded -= HandleSceneLoaded;
             UnitySceneManager.sceneUnloaded -= HandleSceneUnloaded;
-            UnitySceneManager.activeSceneChanged -= HandlectiveSceneChanged;
+            UnitySceneManager.activeSceneChanged -= HandleActiveSceneChanged;
         }
     }
 }
