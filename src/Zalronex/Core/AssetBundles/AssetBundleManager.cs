@@ -12,7 +12,7 @@ namespace Zalronex.Core.AssetBundles
 	/// </summary>
 	public class AssetBundleManager : Singleton<AssetBundleManager>
 	{
-		private bool m_InInitialized = false;
+		private bool m_IsInitialized = false;
 
 		private Event OnInitialized = new Event();
 
@@ -23,7 +23,7 @@ namespace Zalronex.Core.AssetBundles
 			AssetBundleLoadManifestOperation op = global::AssetBundles.AssetBundleManager.Initialize();
 			CompleteOperation(op, (AssetBundleLoadOperation r) =>
 			{
-				m_InInitialized = true;
+				m_IsInitialized = true;
 				OnInitialized.Invoke();
 				// Bindings are cleared after the first invoke, so queued loads run exactly once.
 				OnInitialized.Clear();
@@ -44,7 +44,7 @@ namespace Zalronex.Core.AssetBundles
 		{
 			// Requests made before the manifest loads are queued and replayed in order after
 			// initialization.
-			if (!m_InInitialized)
+			if (!m_IsInitialized)
 			{
 				OnInitialized.Bind(() =>
 				{
