@@ -15,7 +15,7 @@ namespace Zalronex.Core.AI
 		[SerializeField]
 		protected AIAgent m_OwnerAgent = null;
 
-		bool m_IsAvtive = false;
+		bool m_IsActive = false;
 
 		//--
 
@@ -54,8 +54,8 @@ namespace Zalronex.Core.AI
 		{
 			// Activation needs both a root and an owner, so the OnEnable that runs before
 			// StartTree does nothing, and a repeated call never activates the root twice.
-			if (m_IsAvtive || m_RootNode == null || m_OwnerAgent == null) { return; }
-			m_IsAvtive = true;
+			if (m_IsActive || m_RootNode == null || m_OwnerAgent == null) { return; }
+			m_IsActive = true;
 			m_RootNode.ActivateNode();
 		}
 
@@ -63,8 +63,8 @@ namespace Zalronex.Core.AI
 		{
 			// The guard keeps OnDisable followed by OnDestroy from deactivating the root a second
 			// time.
-			if (!m_IsAvtive) { return; }
-			m_IsAvtive = false;
+			if (!m_IsActive) { return; }
+			m_IsActive = false;
 			m_RootNode.DeactivateNode();
 		}
 
@@ -72,7 +72,7 @@ namespace Zalronex.Core.AI
 
 		private void Update()
 		{
-			if (m_IsAvtive)
+			if (m_IsActive)
 			{
 				m_RootNode.UpdateNode();
 			}
