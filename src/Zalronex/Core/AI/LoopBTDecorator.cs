@@ -12,20 +12,20 @@ namespace Zalronex.Core.AI
 		/// Counts finished runs of the child since the last activation; when it reaches m_Loops,
 		/// the child's final status is passed up.
 		/// </summary>
-		int m_ElasedLoops = 0;
+		int m_ElapsedLoops = 0;
 
 		public override void ActivateNode()
 		{
 			base.ActivateNode();
 
-			m_ElasedLoops = 0;
+			m_ElapsedLoops = 0;
 		}
 
 		protected override void OnChildCompleted(BehTreeNode child, ENodeStatus status)
 		{
-			++m_ElasedLoops;
+			++m_ElapsedLoops;
 			
-			if(m_ElasedLoops >= m_Loops)
+			if(m_ElapsedLoops >= m_Loops)
 			{
 				base.OnChildCompleted(child, status);
 			}
