@@ -34,17 +34,17 @@ namespace Zalronex.Core.Sfx
         [SerializeField]
         float m_SoundFadeTime = 0.5f;
 
-        SoundManagerEntry[] m_Entires;
+        SoundManagerEntry[] m_Entries;
         float[] m_VolumeForChannel;
 
 
         protected override void Awake()
         {
             base.Awake();
-            m_Entires = GetComponentsInChildren<SoundManagerEntry>();
-            for (int i = 0; i < m_Entires.Length; i++)
+            m_Entries = GetComponentsInChildren<SoundManagerEntry>();
+            for (int i = 0; i < m_Entries.Length; i++)
             {
-                m_Entires[i].SetOwner(this);
+                m_Entries[i].SetOwner(this);
             }
             // Indexed by the integer value of ESoundChannel; a channel beyond index 1 throws
             // IndexOutOfRangeException.
@@ -105,11 +105,11 @@ namespace Zalronex.Core.Sfx
         /// </summary>
         SoundManagerEntry FindEntry(string ev)
         {
-            for (int i = 0; i < m_Entires.Length; i++)
+            for (int i = 0; i < m_Entries.Length; i++)
             {
-                if(m_Entires[i].Event == ev)
+                if(m_Entries[i].Event == ev)
                 {
-                    return m_Entires[i];
+                    return m_Entries[i];
                 }
             }
             return null;
@@ -127,9 +127,9 @@ namespace Zalronex.Core.Sfx
         public void SetChannelVolume(ESoundChannel channel, float value)
         {
             m_VolumeForChannel[(int)channel] = value;
-            for (int i = 0; i < m_Entires.Length; i++)
+            for (int i = 0; i < m_Entries.Length; i++)
             {
-                m_Entires[i].OnChanelVolumeUpdated(channel, value);
+                m_Entries[i].OnChanelVolumeUpdated(channel, value);
             }
         }
 
