@@ -14,7 +14,7 @@ namespace Zalronex.Core.StateMachine
         private List<BaseState<T>> m_States = new List<BaseState<T>>();
 
         // Changes the state of this machine
-        public void GoToState(T initState, bool force = false)
+        public void GoToState(T stateId, bool force = false)
         {
             // Linear search by id, suited to the small number of states this machine is meant for.
             for (var a = 0; a < m_States.Count; a++)
@@ -22,7 +22,7 @@ namespace Zalronex.Core.StateMachine
                 var state = m_States[a];
                 // CompareTo is used because the generic constraint offers no equality operator on
                 // T.
-                if (state.StateId.CompareTo(initState) == 0)
+                if (state.StateId.CompareTo(stateId) == 0)
                 {
                     // Stop right here if we already in this state and switch is not forced
                     if (m_CurrentState == state && force == false)
@@ -44,7 +44,7 @@ namespace Zalronex.Core.StateMachine
             }
 
             // State was not found!
-            throw new Exception("Can't find state with id " + initState);
+            throw new Exception("Can't find state with id " + stateId);
         }
 
         // Adds new state to collection of the machine
