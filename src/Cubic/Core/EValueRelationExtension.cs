@@ -6,11 +6,11 @@ namespace Cubic.Core
         /// <summary>
         /// Any relation other than Greater or Less falls back to exact float equality.
         /// </summary>
-        public static bool Compare(this EValueRelation realtion, float val1, float val2)
+        public static bool Compare(this EValueRelation relation, float val1, float val2)
         {
-            if (realtion == EValueRelation.Greater)
+            if (relation == EValueRelation.Greater)
                 return (val1 > val2);
-            else if (realtion == EValueRelation.Less)
+            else if (relation == EValueRelation.Less)
                 return (val1 < val2);
             else
                 return (val1 == val2);
