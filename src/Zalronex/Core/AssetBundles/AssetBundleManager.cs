@@ -57,8 +57,7 @@ namespace Zalronex.Core.AssetBundles
 			AssetBundleLoadAssetOperation req = global::AssetBundles.AssetBundleManager.LoadAssetAsync(assetBundleName, assetName, typeof(T));
 			CompleteOperation(req, (AssetBundleLoadOperation r) =>
 			{
-				T go = (r as AssetBundleLoadAssetOperation).GetAsset<T>();
-				callback(go);
+				callback((r as AssetBundleLoadAssetOperation).GetAsset<T>());
 			});
 		}
 
