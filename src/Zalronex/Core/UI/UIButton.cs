@@ -16,8 +16,8 @@ namespace Zalronex.Core.UI
         /// <summary>
         /// Static and shared by every button, passed by ref to the sound manager.
         /// </summary>
-        private static SoundEventParam s_SelectedSoundEvent = new SoundEventParam() { Event = "UI_BUTTON_SELECTED" };
-        private static SoundEventParam s_SubmitedSoundEvent = new SoundEventParam() { Event = "UI_BUTTON_SUBMITED" };
+        private static SoundEventParam s_SelectedSoundEvent = new SoundEventParam() { Event = SoundEvent.UI_BUTTON_SELECTED };
+        private static SoundEventParam s_SubmitedSoundEvent = new SoundEventParam() { Event = SoundEvent.UI_BUTTON_SUBMITED };
 
         public override void OnSelect(BaseEventData eventData)
         {
