@@ -86,7 +86,7 @@ namespace Zalronex.Core.Sfx
                     // Finalizing snaps to the previous target before the new fade, so the new fade
                     // starts from a settled value and not a half-faded one.
                     StopCoroutine(m_VolumeFade);
-                    FinilizeVolumeFade();
+                    FinalizeVolumeFade();
                 }
 
                 m_VolumeFade = StartCoroutine(Co_VolumeFade(0));
@@ -123,7 +123,7 @@ namespace Zalronex.Core.Sfx
                     StopCoroutine(m_VolumeFade);
                     // If the previous fade was a fade-out, finalizing stops the source; the Play
                     // call below restarts it.
-                    FinilizeVolumeFade();
+                    FinalizeVolumeFade();
                 }
                 
                 m_VolumeFade = StartCoroutine(Co_VolumeFade(1));
@@ -164,11 +164,11 @@ namespace Zalronex.Core.Sfx
             }
 
             // Make sure we are in perfect 0 / 1 alpha
-            FinilizeVolumeFade();
+            FinalizeVolumeFade();
         }
 
-        // Finilizes volume fade
-        private void FinilizeVolumeFade()
+        // Finalizes volume fade
+        private void FinalizeVolumeFade()
         {
             // Shared by normal completion and interrupted fades, it always lands exactly on the
             // target and clears the coroutine handle.
