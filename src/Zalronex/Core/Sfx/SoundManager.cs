@@ -129,7 +129,7 @@ namespace Zalronex.Core.Sfx
             m_VolumeForChannel[(int)channel] = value;
             for (int i = 0; i < m_Entries.Length; i++)
             {
-                m_Entries[i].OnChanelVolumeUpdated(channel, value);
+                m_Entries[i].OnChannelVolumeUpdated(channel, value);
             }
         }
 

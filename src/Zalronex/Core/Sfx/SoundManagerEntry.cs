@@ -56,7 +56,7 @@ namespace Zalronex.Core.Sfx
         }
 
         // Updates AudioSource container volume in accordance to new channel settings
-        public void OnChanelVolumeUpdated(ESoundChannel channel, float newVolume)
+        public void OnChannelVolumeUpdated(ESoundChannel channel, float newVolume)
         {
             // Update only if channel was changed
             if (channel == Channel)
