@@ -12,7 +12,7 @@ namespace Zalronex.Core.AI
         {
             Name = name;
             Category = category;
-            CanHaveAnyChilld = canHaveAnyChild;
+            CanHaveAnyChild = canHaveAnyChild;
             Path = string.Format("{0}/{1}", Category, Name);
         }
 
@@ -20,7 +20,7 @@ namespace Zalronex.Core.AI
 
         public string Category { get; set; }
 
-        public bool CanHaveAnyChilld { get; set; }
+        public bool CanHaveAnyChild { get; set; }
 
         public string Path { get; set; }
     }
