@@ -301,15 +301,15 @@ namespace HexTactics.Tests
 			Assert.Equal(View.GameConsts.MainMenuScene, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 			var ui = View.HTUIManager.GetHTInstance();
 			UIPanel menu = GlobalScene.Panels.First(p => p.name == "MainMenu"), rules = GlobalScene.Panels.First(p => p.name == "RulesMenu");
-			Assert.True(menu.HasInteactionFocus);
+			Assert.True(menu.HasInteractionFocus);
 
 			// A panel shown twice leaves with one hide and the panel below gets the focus back.
 			ui.ShowPanel(View.EPanelId.RulesMenu);
 			ui.ShowPanel(View.EPanelId.RulesMenu);
 			EngineHost.Frame();
 			ui.HidePanel(View.EPanelId.RulesMenu, true);
-			Assert.False(rules.HasInteactionFocus);
-			Assert.True(menu.HasInteactionFocus);
+			Assert.False(rules.HasInteractionFocus);
+			Assert.True(menu.HasInteractionFocus);
 			Assert.Equal("SinglePlayer", EventSystem.current.currentSelectedGameObject.name);
 			NoErrors();
 		}

@@ -74,7 +74,7 @@ namespace Zalronex.Core.UI
 
             // Only the focused panel hands focus back; removing a lower panel leaves focus where
             // it is.
-            if (panel.HasInteactionFocus)
+            if (panel.HasInteractionFocus)
             {
                 // Removed from the stack, but lost the input.
                 // Return the input back to the second-highest item if exist

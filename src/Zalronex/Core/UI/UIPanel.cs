@@ -38,7 +38,7 @@ namespace Zalronex.Core.UI
         public bool IsInteractable => m_FirstSelected != null;
 
         // Indicate if we're currently interacting with this panel
-        public bool HasInteactionFocus { get; private set; }
+        public bool HasInteractionFocus { get; private set; }
 
         public void Initialize(UIManager owner)
         {
@@ -74,7 +74,7 @@ namespace Zalronex.Core.UI
 
         public void GainInteractionFocus()
         {
-            HasInteactionFocus = true;
+            HasInteractionFocus = true;
             if (m_FirstSelected != null)
             {
                 // Panels with no first selected element stay non-interactable even when focused.
@@ -85,7 +85,7 @@ namespace Zalronex.Core.UI
 
         public void LostInteractionFocus()
         {
-            HasInteactionFocus = false;
+            HasInteractionFocus = false;
             // Clearing the selection stops the panel losing focus from still receiving navigation
             // input.
             EventSystem.current.SetSelectedGameObject(null);
