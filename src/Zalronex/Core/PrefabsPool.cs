@@ -12,7 +12,7 @@ namespace Zalronex.Core
         private GlobalPoolsManager.GlobalPoolEntry m_GlobalPoolEntry;
         private TComponent m_Prefab;
 
-        public PrefabsPool(TComponent prefab, int initialSize = 0, Action<PrefabsPool<TComponent>, TComponent> postInstantinateCallback = null)
+        public PrefabsPool(TComponent prefab, int initialSize = 0, Action<PrefabsPool<TComponent>, TComponent> postInstantiateCallback = null)
         {
             m_GlobalPoolEntry = GlobalPoolsManager.GetInstance().RegisterPool(prefab.gameObject);
             m_Prefab = prefab;
@@ -24,9 +24,9 @@ namespace Zalronex.Core
                     {
                         var newInstance = GlobalPoolsManager.GetInstance().GetObject(ref m_GlobalPoolEntry);
                         newInstance.SetActive(true);
-                        if(postInstantinateCallback != null)
+                        if(postInstantiateCallback != null)
                         {
-                            postInstantinateCallback(this, newInstance.GetComponent<TComponent>());
+                            postInstantiateCallback(this, newInstance.GetComponent<TComponent>());
                         }
                         return newInstance;
                     },
