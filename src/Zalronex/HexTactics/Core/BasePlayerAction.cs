@@ -36,7 +36,7 @@ namespace Zalronex.HexTactics.Core
 
             // Units at level 5 or higher stay active after acting, so they can act again in the
             // same turn.
-            if (m_DisableUnit && src.Level < 5)
+            if (m_DisableUnit && src.Level < Unit.MAX_LEVEL)
             {
                 m_Game.CommandsManager.PushCommand(SetUnitActiveCommand.GetInstance(src, false));
             }

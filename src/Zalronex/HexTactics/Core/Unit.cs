@@ -114,7 +114,7 @@ namespace Zalronex.HexTactics.Core
         /// </summary>
         public bool IsMovable
         {
-            get { return Level == 5; }
+            get { return Level == MAX_LEVEL; }
         }
 
         public bool IfCanMove
