@@ -297,7 +297,7 @@ namespace Zalronex.HexTactics.Core {
 					success.Choice = null;
 					// 200 marks a won game; the search stops and later code compares against this
 					// exact value.
-					success.Result = 200f;
+					success.Result = GameEvaluationFunction.WIN_VALUE;
 					m_ExecutionPlan.AddResult(success, TurnChoice.Clone(choices[i])); //postac skrybonowana
 
 					break;
@@ -313,7 +313,7 @@ namespace Zalronex.HexTactics.Core {
 				TurnChoice.Release(otherChoices);
 
 				//jesli w aktualnym prezbiegu algorytmu znaleziona zostala informacja o wygranym stanie gry, to juz nie trzeba nic wiecej liczyc.
-				if (result != null && result.Result == 200f) {
+				if (result != null && result.Result == GameEvaluationFunction.WIN_VALUE) {
 					break;
 				}
 			}
@@ -375,7 +375,7 @@ namespace Zalronex.HexTactics.Core {
 				//sprawdzenie czy ruch nie wygral gry
 				if (gameLeaf.GameResults != null && gameLeaf.GameResults.WinningPlayer.PlayerId == aiPlayerId) {
 					results = m_TRPool.GetObject();
-					results.Result = 200f;
+					results.Result = GameEvaluationFunction.WIN_VALUE;
 					results.Choice = TurnChoice.Clone(choice);
 					results.Next = null;
 
@@ -415,7 +415,7 @@ namespace Zalronex.HexTactics.Core {
 					results.Choice = TurnChoice.Clone(choice);
 					results.Next = result;
 				}
-				if (deep >= MAX_THINGKING_DEEP || results.Result == 200f) {
+				if (deep >= MAX_THINGKING_DEEP || results.Result == GameEvaluationFunction.WIN_VALUE) {
 					break;
 				}
 			}
@@ -500,7 +500,7 @@ namespace Zalronex.HexTactics.Core {
 				}
 				// -200 is the lowest score seen here, treated as an opponent win, so no reply can
 				// lower it further.
-				if (minimalValue == -200f) {
+				if (minimalValue == GameEvaluationFunction.LOSE_VALUE) {
 					break;
 				}
 			}
@@ -572,7 +572,7 @@ namespace Zalronex.HexTactics.Core {
 
 				int level = sourceUnit.Level;
 
-				if (level == 5) {
+				if (level == Unit.MAX_LEVEL) {
 					return false;
 				}
 
@@ -612,7 +612,7 @@ namespace Zalronex.HexTactics.Core {
 				Unit sourceUnit = parentGame.GameWorld.GetPawn<Unit>(choice.SourceUnit);
 
 				int level = sourceUnit.Level;
-				if (level == 5) {
+				if (level == Unit.MAX_LEVEL) {
 					return false;
 				}
 				if (deep == 0 && otherChoices.Count < 40) {
@@ -644,7 +644,7 @@ namespace Zalronex.HexTactics.Core {
 		private static bool IfUnit5CanDoIt(Game parentGame, TurnChoice choice, List<TurnChoice> otherChoices) {
 			EPlayerAction action = choice.Action;
 			Unit sourceUnit = parentGame.GameWorld.GetPawn<Unit>(choice.SourceUnit);
-			if (sourceUnit.Level == 5) {
+			if (sourceUnit.Level == Unit.MAX_LEVEL) {
 				return false;
 			}
 
@@ -655,7 +655,7 @@ namespace Zalronex.HexTactics.Core {
 				}
 				if (compareChoice.Action == action && compareChoice.Target == choice.Target) {
 					Unit compareSourceUnit = parentGame.GameWorld.GetPawn<Unit>(compareChoice.SourceUnit);
-					if (compareSourceUnit.Level == 5) {
+					if (compareSourceUnit.Level == Unit.MAX_LEVEL) {
 						return true;
 					}
 				}
