@@ -132,11 +132,10 @@ namespace Zalronex.HexTactics.Core {
 			Thread th = new Thread(() => AsyncThink(choices));
 			Player.Game.CommandsManager.PushCommand(CallDelegateCommand.GetInstance(th.Start));
 
-			var simulationGame = Player.Game;
 			// Update re-queues itself each time it runs while thinking is unfinished, which keeps
 			// the command queue polling without blocking the game loop.
 			var command = CallDelegateCommand.GetInstance(Update);
-			simulationGame.CommandsManager.PushCommand(command);
+			Player.Game.CommandsManager.PushCommand(command);
 			return;
 
 		}
@@ -163,7 +162,7 @@ namespace Zalronex.HexTactics.Core {
 				if (m_TotalOptions > 0) {
 					// Example: 12 of 40 options done gives 0.3. Because a null pass option is
 					// appended, the count can reach 41 and the progress can rise slightly above 1.
-					progress = ((float) m_SimulatedOptions / (float) m_TotalOptions); ;
+					progress = (float) m_SimulatedOptions / m_TotalOptions;
 				}
 				m_AIControllerInterface.OnProgressReport(progress);
 				var command = CallDelegateCommand.GetInstance(Update);
@@ -323,8 +322,6 @@ namespace Zalronex.HexTactics.Core {
 		/// Modularyzowany algorytm dzialania SI.
 		/// </summary>
 		private ThinkingResult FindBestChoice(Game parentGame, int aiPlayerId, int otherPlayerId, List<TurnChoice> choices, int deep) {
-			int thisPlayerId = aiPlayerId;
-
 			if (choices == null) {
 				//oblicz wszystkie mozliwosci ruchu po ruchu przeciwnika
 				List<TurnChoice> otherChoices = m_DummyOtherController.Choices;
@@ -383,7 +380,7 @@ namespace Zalronex.HexTactics.Core {
 				}
 				// States already reached on another path are skipped, which keeps transpositions
 				// and loops from being searched twice.
-				if (!m_SimulatedStates.AddIfStatedNotYetSimulated(gameLeaf, thisPlayerId)) {
+				if (!m_SimulatedStates.AddIfStatedNotYetSimulated(gameLeaf, aiPlayerId)) {
 					//jesli stan byl juz wstawiany to nie bedzie liczony (unikamy petli).
 					gameLeaf.TrimToGame(parentGame); //Bezpieczenstwo operacji na obiektach wz.gl. Zapobiega zaforsowaniu 'path-a' instancji gameLeaf pod wz.gl.
 					continue;
@@ -432,8 +429,7 @@ namespace Zalronex.HexTactics.Core {
 			// A null list means the opponent has no further decisions here, so the position is
 			// evaluated directly; 0 is passed as the option count.
 			if (opponentChoices == null || deep == MAX_OPPONENT_THINGKING_DEEP) {
-				float result = GameEvaluationFunction.CalculateValue(parentGame, aiPlayerId, opponentChoices != null ? opponentChoices.Count : 0);
-				return result;
+				return GameEvaluationFunction.CalculateValue(parentGame, aiPlayerId, opponentChoices != null ? opponentChoices.Count : 0);
 			}
 			Game gameLeaf = null;
 
