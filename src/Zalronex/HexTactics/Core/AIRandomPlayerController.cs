@@ -37,8 +37,8 @@ namespace Zalronex.HexTactics.Core {
 				if (choice != null) {
 					MakeTurnChoice(choice);
 				} else {
-					int revWeight = s_Random.Next(0, m_Choices.Count);
-					MakeTurnChoice(m_Choices[revWeight]);
+					int index = s_Random.Next(0, m_Choices.Count);
+					MakeTurnChoice(m_Choices[index]);
 				}
 			}
 			m_Choices.Clear();
@@ -94,9 +94,9 @@ namespace Zalronex.HexTactics.Core {
 				return null;
 			}
 
-			int revWeight = s_Random.Next(0, s_GoodChoices.Count);
+			int index = s_Random.Next(0, s_GoodChoices.Count);
 
-			TurnChoice result = s_GoodChoices[revWeight];
+			TurnChoice result = s_GoodChoices[index];
 
 			s_GoodChoices.Clear();
 
@@ -153,7 +153,7 @@ namespace Zalronex.HexTactics.Core {
 			Unit targetUnit = game.GameWorld.PawnsInLocations[choice.Target] as Unit;
 
 			// Level-ups from a higher-level source are dropped unless the source is level 5.
-			if (sourceUnit.Level > targetUnit.Level && sourceUnit.Level != 5) {
+			if (sourceUnit.Level > targetUnit.Level && sourceUnit.Level != Unit.MAX_LEVEL) {
 				return false;
 			}
 
@@ -227,14 +227,14 @@ namespace Zalronex.HexTactics.Core {
 				if (!targetUnit.IsActive) {
 					return true;
 				}
-				if (sourceUnit.Level == 5) {
+				if (sourceUnit.Level == Unit.MAX_LEVEL) {
 					return false;
 				}
 				return sourceUnit.Level > targetUnit.Level + 1;
 			} else if (action == EPlayerAction.Spawn) {
 				Unit sourceUnit = parentGame.GameWorld.GetPawn<Unit>(choice.SourceUnit);
 				int level = sourceUnit.Level;
-				if (sourceUnit.Level == 5) {
+				if (sourceUnit.Level == Unit.MAX_LEVEL) {
 					return false;
 				}
 				for (int i = 0; i < otherChoices.Count; i++) {
@@ -244,7 +244,7 @@ namespace Zalronex.HexTactics.Core {
 					}
 					if (compareChoice.Action == EPlayerAction.Spawn && compareChoice.Target == choice.Target) { //jesli ktos moze stanac na polu - nie stawiaj tam
 						Unit compareSourceUnit = parentGame.GameWorld.GetPawn<Unit>(compareChoice.SourceUnit);
-						if (level > compareSourceUnit.Level || compareSourceUnit.Level == 5) {
+						if (level > compareSourceUnit.Level || compareSourceUnit.Level == Unit.MAX_LEVEL) {
 							return true;
 						}
 					}
