@@ -171,10 +171,10 @@ namespace Zalronex.HexTactics.Core
             Location l = game.GameWorld.Locations[choice.Target];
 
             Unit u = game.GameWorld.GetPawn<Unit>(choice.SourceUnit);
-            Unit enemyU = (game.GameWorld.PawnsInLocations[choice.Target] as Unit);
+            Unit targetUnit = (game.GameWorld.PawnsInLocations[choice.Target] as Unit);
 
             // A level 5 unit is never rejected here, even above the target's level.
-            if (u.Level > enemyU.Level && u.Level != 5)
+            if (u.Level > targetUnit.Level && u.Level != Unit.MAX_LEVEL)
             {
                 //Not good level up, as it is not level exlusive.
                 return false;
@@ -282,22 +282,22 @@ namespace Zalronex.HexTactics.Core
             if (choice.Action == EPlayerAction.LevelUp)
             {
                 Unit u = parentGame.GameWorld.GetPawn<Unit>(choice.SourceUnit);
-                Unit enemyU = (parentGame.GameWorld.PawnsInLocations[choice.Target] as Unit);
+                Unit targetUnit = (parentGame.GameWorld.PawnsInLocations[choice.Target] as Unit);
 
-                if (enemyU.IsActive == false)
+                if (targetUnit.IsActive == false)
                 {
                     //Unconditionally stupid
                     return true;
                 }
 
-                if (u.Level == 5)
+                if (u.Level == Unit.MAX_LEVEL)
                 {
                     return false;
                 }
 
                 // A level-up is dropped when the unit is more than one level above the target,
                 // e.g. level 4 on level 2. Level 5 is exempt from this rule.
-                if (u.Level > enemyU.Level + 1)
+                if (u.Level > targetUnit.Level + 1)
                 {
                     return true;
                 }
@@ -310,7 +310,7 @@ namespace Zalronex.HexTactics.Core
 
                 int myLevel = u.Level;
 
-                if (u.Level == 5)
+                if (u.Level == Unit.MAX_LEVEL)
                 {
                     return false;
                 }
@@ -331,7 +331,7 @@ namespace Zalronex.HexTactics.Core
                             // A spawn is dropped when another spawn on the same spot uses a
                             // lower-level unit or a level 5 unit. This also compares against the
                             // choice itself if it is in otherChoices.
-                            if (myLevel > otherChoiceUnit.Level || otherChoiceUnit.Level == 5)
+                            if (myLevel > otherChoiceUnit.Level || otherChoiceUnit.Level == Unit.MAX_LEVEL)
                             {
                                 return true;
                             }
