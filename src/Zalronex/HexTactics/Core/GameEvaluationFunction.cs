@@ -49,14 +49,12 @@ namespace Zalronex.HexTactics.Core
             int unitsDiff = CalculateUnitsDifference(game, player, otherPlayer);
             int energyToCollectDiff = CalculateEnergyToCollectDifference(game, player, otherPlayer);
             int energyDiff = CalculateEnergyDifference(game, player, otherPlayer);
-            int LevelUpTo5Bonus = CalculateLevelUpTo5Bonus(game, player);
+            int levelUpTo5Bonus = CalculateLevelUpTo5Bonus(game, player);
 
-            float ret = (unitsDiff * UNITS_WEIGHT +
+            return unitsDiff * UNITS_WEIGHT +
                 energyToCollectDiff * TO_COLLECT_WEIGHT + 
                 energyDiff * ENERGY_WEIGHT + 
-                LevelUpTo5Bonus);
-
-			return ret;
+                levelUpTo5Bonus;
         }
 
 		/// <summary>
