@@ -271,15 +271,15 @@ namespace Zalronex.HexTactics.Core
                 else
                 {
                     // Reuses the last pooled unit when one is available; otherwise it clones.
-                    int prevLength = s_PrevUnits.Count - 1;
-                    if (prevLength == -1)
+                    int lastIndex = s_PrevUnits.Count - 1;
+                    if (lastIndex == -1)
                     {
                         m_Pawns.Add(pawn.ClonePawn(this));
                     }
                     else
                     {
-                        Unit unit = s_PrevUnits[prevLength];
-                        s_PrevUnits.RemoveAt(prevLength);
+                        Unit unit = s_PrevUnits[lastIndex];
+                        s_PrevUnits.RemoveAt(lastIndex);
                         unit.TrimTo(newUnit, this);
                         m_Pawns.Add(unit);
                     }
