@@ -7,10 +7,10 @@ namespace Zalronex.HexTactics.Core
 		public Location Location { get; set; }
 		public int PawnId { get; set; }
 
-		public BasePawn ClonePawn(GameWorld game)
+		public BasePawn ClonePawn(GameWorld gw)
 		{
 			BasePawn ret = CreateInstance();
-			CopyTo(ret, game);
+			CopyTo(ret, gw);
 
 			return ret;
 		}
@@ -21,12 +21,12 @@ namespace Zalronex.HexTactics.Core
 		/// Places the copy into the target world's Location with the same id, not into the source
 		/// Location.
 		/// </summary>
-		public virtual void CopyTo(BasePawn pawn, GameWorld game)
+		public virtual void CopyTo(BasePawn pawn, GameWorld gw)
 		{
 			pawn.PawnId = PawnId;
 			if (Location != null)
 			{
-				game.Locations[Location.LocationId].AddPawn(pawn, game);
+				gw.Locations[Location.LocationId].AddPawn(pawn, gw);
 			}
 		}
 	}

@@ -89,9 +89,9 @@ namespace Zalronex.HexTactics.Core
         /// <summary>
         /// Copies the backing fields so no state-change event fires and Owner is not dereferenced.
         /// </summary>
-        public override void CopyTo(BasePawn pawn, GameWorld game)
+        public override void CopyTo(BasePawn pawn, GameWorld gw)
         {
-            base.CopyTo(pawn, game);
+            base.CopyTo(pawn, gw);
 
             Unit unit = pawn as Unit;
             unit.m_IsActive = m_IsActive;
@@ -134,12 +134,12 @@ namespace Zalronex.HexTactics.Core
         /// Location is cleared first so AddPawn does not detach this unit from an old cell. Owner
         /// is left null for the caller to set.
         /// </summary>
-        public void TrimTo(Unit u, GameWorld game)
+        public void TrimTo(Unit u, GameWorld gw)
         {
             Location = null;
             Owner = null;
             PawnId = u.PawnId;
-            game.Locations[u.Location.LocationId].AddPawn(this, game);
+            gw.Locations[u.Location.LocationId].AddPawn(this, gw);
             m_IsActive = u.m_IsActive;
             m_Level = u.m_Level;
             m_Health = u.m_Health;
