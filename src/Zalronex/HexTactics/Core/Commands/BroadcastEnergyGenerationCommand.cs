@@ -44,9 +44,9 @@ namespace Zalronex.HexTactics.Core.Commands
             // The HQ entry is built first, so it comes before crystal entries.
             genInfo.GeneratingPlayer = player.PlayerId;
             // Get info for HQ
-            var entry2 = BuildEntry(player.HQ, player.PlayerId, game.GameWorld);
-            if (entry2 != null)
-                genInfo.Entries.Add(entry2);
+            var hqEntry = BuildEntry(player.HQ, player.PlayerId, game.GameWorld);
+            if (hqEntry != null)
+                genInfo.Entries.Add(hqEntry);
             
             // Generate for all the crystals
             var crystals = game.GameWorld.Crystals;
