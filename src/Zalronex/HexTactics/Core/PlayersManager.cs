@@ -191,9 +191,7 @@ namespace Zalronex.HexTactics.Core
         {
             Player p = GetPlayer(forPlayer);
 
-            long hash = p.GetHash();
-
-            return hash;
+            return p.GetHash();
         }
 
 
