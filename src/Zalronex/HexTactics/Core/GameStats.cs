@@ -44,7 +44,7 @@ namespace Zalronex.HexTactics.Core
         {
             if (game.IsSimulation) return;
 
-            GetInstance().m_Turns += 1; ;
+            GetInstance().m_Turns += 1;
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace Zalronex.HexTactics.Core
             {
                 Debug.LogError("Wrong player index: " + playerIndex);
             }
-            GetInstance().m_Spawned[playerIndex] += 1; ;
+            GetInstance().m_Spawned[playerIndex] += 1;
         }
 
         public static void AddDestroyed(int playerIndex, Game game)
@@ -67,7 +67,7 @@ namespace Zalronex.HexTactics.Core
             {
                 Debug.LogError("Wrong player index: " + playerIndex);
             }
-            GetInstance().m_Destroyed[playerIndex] += 1; ;
+            GetInstance().m_Destroyed[playerIndex] += 1;
         }
 
         public static void AddLost(int playerIndex, Game game)
@@ -77,7 +77,7 @@ namespace Zalronex.HexTactics.Core
             {
                 Debug.LogError("Wrong player index: " + playerIndex);
             }
-            GetInstance().m_Lost[playerIndex] += 1; ;
+            GetInstance().m_Lost[playerIndex] += 1;
         }
 
         public static void AddUpgraded(int playerIndex, Game game)
@@ -87,7 +87,7 @@ namespace Zalronex.HexTactics.Core
             {
                 Debug.LogError("Wrong player index: " + playerIndex);
             }
-            GetInstance().m_Upgraded[playerIndex] += 1; ;
+            GetInstance().m_Upgraded[playerIndex] += 1;
         }
 
         public static void AddAction(int playerIndex, Game game)
@@ -97,7 +97,7 @@ namespace Zalronex.HexTactics.Core
             {
                 Debug.LogError("Wrong player index: " + playerIndex);
             }
-            GetInstance().m_Actions[playerIndex] += 1; ;
+            GetInstance().m_Actions[playerIndex] += 1;
         }
 
         /// <summary>
