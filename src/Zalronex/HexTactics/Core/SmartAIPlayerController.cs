@@ -132,11 +132,10 @@ namespace Zalronex.HexTactics.Core {
 			Thread th = new Thread(() => AsyncThink(choices));
 			Player.Game.CommandsManager.PushCommand(CallDelegateCommand.GetInstance(th.Start));
 
-			var simulationGame = Player.Game;
 			// Update re-queues itself each time it runs while thinking is unfinished, which keeps
 			// the command queue polling without blocking the game loop.
 			var command = CallDelegateCommand.GetInstance(Update);
-			simulationGame.CommandsManager.PushCommand(command);
+			Player.Game.CommandsManager.PushCommand(command);
 			return;
 
 		}
@@ -163,7 +162,7 @@ namespace Zalronex.HexTactics.Core {
 				if (m_TotalOptions > 0) {
 					// Example: 12 of 40 options done gives 0.3. Because a null pass option is
 					// appended, the count can reach 41 and the progress can rise slightly above 1.
-					progress = ((float) m_SimulatedOptions / (float) m_TotalOptions); ;
+					progress = (float) m_SimulatedOptions / m_TotalOptions;
 				}
 				m_AIControllerInterface.OnProgressReport(progress);
 				var command = CallDelegateCommand.GetInstance(Update);
@@ -297,7 +296,7 @@ namespace Zalronex.HexTactics.Core {
 					success.Choice = null;
 					// 200 marks a won game; the search stops and later code compares against this
 					// exact value.
-					success.Result = 200f;
+					success.Result = GameEvaluationFunction.WIN_VALUE;
 					m_ExecutionPlan.AddResult(success, TurnChoice.Clone(choices[i])); //postac skrybonowana
 
 					break;
@@ -313,7 +312,7 @@ namespace Zalronex.HexTactics.Core {
 				TurnChoice.Release(otherChoices);
 
 				//jesli w aktualnym prezbiegu algorytmu znaleziona zostala informacja o wygranym stanie gry, to juz nie trzeba nic wiecej liczyc.
-				if (result != null && result.Result == 200f) {
+				if (result != null && result.Result == GameEvaluationFunction.WIN_VALUE) {
 					break;
 				}
 			}
@@ -323,8 +322,6 @@ namespace Zalronex.HexTactics.Core {
 		/// Modularyzowany algorytm dzialania SI.
 		/// </summary>
 		private ThinkingResult FindBestChoice(Game parentGame, int aiPlayerId, int otherPlayerId, List<TurnChoice> choices, int deep) {
-			int thisPlayerId = aiPlayerId;
-
 			if (choices == null) {
 				//oblicz wszystkie mozliwosci ruchu po ruchu przeciwnika
 				List<TurnChoice> otherChoices = m_DummyOtherController.Choices;
@@ -375,7 +372,7 @@ namespace Zalronex.HexTactics.Core {
 				//sprawdzenie czy ruch nie wygral gry
 				if (gameLeaf.GameResults != null && gameLeaf.GameResults.WinningPlayer.PlayerId == aiPlayerId) {
 					results = m_TRPool.GetObject();
-					results.Result = 200f;
+					results.Result = GameEvaluationFunction.WIN_VALUE;
 					results.Choice = TurnChoice.Clone(choice);
 					results.Next = null;
 
@@ -383,7 +380,7 @@ namespace Zalronex.HexTactics.Core {
 				}
 				// States already reached on another path are skipped, which keeps transpositions
 				// and loops from being searched twice.
-				if (!m_SimulatedStates.AddIfStatedNotYetSimulated(gameLeaf, thisPlayerId)) {
+				if (!m_SimulatedStates.AddIfStatedNotYetSimulated(gameLeaf, aiPlayerId)) {
 					//jesli stan byl juz wstawiany to nie bedzie liczony (unikamy petli).
 					gameLeaf.TrimToGame(parentGame); //Bezpieczenstwo operacji na obiektach wz.gl. Zapobiega zaforsowaniu 'path-a' instancji gameLeaf pod wz.gl.
 					continue;
@@ -415,7 +412,7 @@ namespace Zalronex.HexTactics.Core {
 					results.Choice = TurnChoice.Clone(choice);
 					results.Next = result;
 				}
-				if (deep >= MAX_THINGKING_DEEP || results.Result == 200f) {
+				if (deep >= MAX_THINGKING_DEEP || results.Result == GameEvaluationFunction.WIN_VALUE) {
 					break;
 				}
 			}
@@ -432,8 +429,7 @@ namespace Zalronex.HexTactics.Core {
 			// A null list means the opponent has no further decisions here, so the position is
 			// evaluated directly; 0 is passed as the option count.
 			if (opponentChoices == null || deep == MAX_OPPONENT_THINGKING_DEEP) {
-				float result = GameEvaluationFunction.CalculateValue(parentGame, aiPlayerId, opponentChoices != null ? opponentChoices.Count : 0);
-				return result;
+				return GameEvaluationFunction.CalculateValue(parentGame, aiPlayerId, opponentChoices != null ? opponentChoices.Count : 0);
 			}
 			Game gameLeaf = null;
 
@@ -500,7 +496,7 @@ namespace Zalronex.HexTactics.Core {
 				}
 				// -200 is the lowest score seen here, treated as an opponent win, so no reply can
 				// lower it further.
-				if (minimalValue == -200f) {
+				if (minimalValue == GameEvaluationFunction.LOSE_VALUE) {
 					break;
 				}
 			}
@@ -572,7 +568,7 @@ namespace Zalronex.HexTactics.Core {
 
 				int level = sourceUnit.Level;
 
-				if (level == 5) {
+				if (level == Unit.MAX_LEVEL) {
 					return false;
 				}
 
@@ -612,7 +608,7 @@ namespace Zalronex.HexTactics.Core {
 				Unit sourceUnit = parentGame.GameWorld.GetPawn<Unit>(choice.SourceUnit);
 
 				int level = sourceUnit.Level;
-				if (level == 5) {
+				if (level == Unit.MAX_LEVEL) {
 					return false;
 				}
 				if (deep == 0 && otherChoices.Count < 40) {
@@ -644,7 +640,7 @@ namespace Zalronex.HexTactics.Core {
 		private static bool IfUnit5CanDoIt(Game parentGame, TurnChoice choice, List<TurnChoice> otherChoices) {
 			EPlayerAction action = choice.Action;
 			Unit sourceUnit = parentGame.GameWorld.GetPawn<Unit>(choice.SourceUnit);
-			if (sourceUnit.Level == 5) {
+			if (sourceUnit.Level == Unit.MAX_LEVEL) {
 				return false;
 			}
 
@@ -655,7 +651,7 @@ namespace Zalronex.HexTactics.Core {
 				}
 				if (compareChoice.Action == action && compareChoice.Target == choice.Target) {
 					Unit compareSourceUnit = parentGame.GameWorld.GetPawn<Unit>(compareChoice.SourceUnit);
-					if (compareSourceUnit.Level == 5) {
+					if (compareSourceUnit.Level == Unit.MAX_LEVEL) {
 						return true;
 					}
 				}
