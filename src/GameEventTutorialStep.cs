@@ -17,11 +17,10 @@ public class GameEventTutorialStep : MonoBehaviour
     public Sprite bottomInfoSprite;
 
     /// <summary>
-    /// bz is set in Activate; Deactivate and the other handlers assume Activate has run.
+    /// tutorialEvent is set in Activate; Deactivate and the other handlers assume Activate has run.
     /// </summary>
     protected Coroutine waitAndShowPressA = null;
-    protected GameEvent bz;
-    protected GameEvent tutorialEvent { get { return bz; } }
+    protected GameEvent tutorialEvent;
 
     public float ShowAMenuButton = -1f;
     public float ShowAOkButton = -1f;
@@ -40,22 +39,22 @@ public class GameEventTutorialStep : MonoBehaviour
 
     public virtual void Activate(GameEvent gameEvent)
     {
-        bz = gameEvent;
+        tutorialEvent = gameEvent;
      
         if (centerInfoSprite != null)
         {
-            bz.SetTutorialInfoMiddleSprite(centerInfoSprite);
+            tutorialEvent.SetTutorialInfoMiddleSprite(centerInfoSprite);
            
         }
 
         if (bottomInfoSprite != null)
         {
-            bz.SetTutorialInfoBottomSprite(bottomInfoSprite);
+            tutorialEvent.SetTutorialInfoBottomSprite(bottomInfoSprite);
         }
 
 
-        bz.TutorialInfoMiddleMenuButtonSetVisibility(false);
-        bz.TutorialInfoBottomOkButtonSetVisibility(false);
+        tutorialEvent.TutorialInfoMiddleMenuButtonSetVisibility(false);
+        tutorialEvent.TutorialInfoBottomOkButtonSetVisibility(false);
 
         // Only a positive button delay starts the wait; otherwise WaitForAUserInput keeps its
         // value.
@@ -73,8 +72,8 @@ public class GameEventTutorialStep : MonoBehaviour
 
     public virtual void Deactivate()
     {
-        bz.SetTutorialInfoMiddleSprite(null);
-        bz.SetTutorialInfoBottomSprite(null);
+        tutorialEvent.SetTutorialInfoMiddleSprite(null);
+        tutorialEvent.SetTutorialInfoBottomSprite(null);
         Singleton<PlayerActivationView>.GetInstance().ReleaseAllColorOverrides();
     }
 
@@ -99,7 +98,7 @@ public class GameEventTutorialStep : MonoBehaviour
             if (WaitForAUserInput == 1)
             {
 
-                bz.SetCurrentStep(nextStep);
+                tutorialEvent.SetCurrentStep(nextStep);
             }
         }
     }
@@ -128,8 +127,8 @@ public class GameEventTutorialStep : MonoBehaviour
 
         yield return new WaitForSeconds(waitDuration);
 
-        bz.TutorialInfoMiddleMenuButtonSetVisibility(ShowAMenuButton > 0);
-        bz.TutorialInfoBottomOkButtonSetVisibility(ShowAOkButton > 0);
+        tutorialEvent.TutorialInfoMiddleMenuButtonSetVisibility(ShowAMenuButton > 0);
+        tutorialEvent.TutorialInfoBottomOkButtonSetVisibility(ShowAOkButton > 0);
 
         waitAndShowPressA = null;
         WaitForAUserInput = 1;

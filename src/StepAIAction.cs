@@ -28,6 +28,6 @@ public class StepAIAction : GameEventTutorialStep
         aiController.MakeTurnChoice(myChoice);
 
         //finish the event
-        bz.SetCurrentStep(nextStep);
+        tutorialEvent.SetCurrentStep(nextStep);
     }
 }

@@ -26,6 +26,6 @@ public class StepAIAttack : GameEventTutorialStep
         aiController.MakeTurnChoice(myChoice);
 
         //finish the event
-        bz.SetCurrentStep(nextStep);
+        tutorialEvent.SetCurrentStep(nextStep);
     }
 }

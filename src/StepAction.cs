@@ -25,7 +25,7 @@ public class StepAction : GameEventTutorialStep
         base.Activate(gameEvent);
         if (locationView == null)
         {
-            locationView = bz.FindLocationView(ActionLocationID);
+            locationView = tutorialEvent.FindLocationView(ActionLocationID);
         }
         locationView.SetTutorialIndicator(true);
     }
@@ -67,7 +67,7 @@ public class StepAction : GameEventTutorialStep
             return;
         }
 
-        bz.SetCurrentStep(nextStep);
+        tutorialEvent.SetCurrentStep(nextStep);
 
     }
 
@@ -86,13 +86,13 @@ public class StepAction : GameEventTutorialStep
             //Action switching highliting
             if (SpriteCursorOnLocationSprite != null)
             {
-               bz.SetTutorialInfoBottomSprite(SpriteCursorOnLocationSprite);
+               tutorialEvent.SetTutorialInfoBottomSprite(SpriteCursorOnLocationSprite);
             }
         }
         else
         {
             //Disable action highlighting
-            bz.SetTutorialInfoBottomSprite(bottomInfoSprite);
+            tutorialEvent.SetTutorialInfoBottomSprite(bottomInfoSprite);
         }
 
         return true;
@@ -105,13 +105,13 @@ public class StepAction : GameEventTutorialStep
             //Action switching highliting
             if (SpriteCursorOnLocationSprite != null)
             {
-                bz.SetTutorialInfoBottomSprite(SpriteCursorOnLocationSprite);
+                tutorialEvent.SetTutorialInfoBottomSprite(SpriteCursorOnLocationSprite);
             }
         }
         else
         {
             //Disable action highlighting
-            bz.SetTutorialInfoBottomSprite(bottomInfoSprite);
+            tutorialEvent.SetTutorialInfoBottomSprite(bottomInfoSprite);
         }
     }
 

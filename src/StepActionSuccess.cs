@@ -34,7 +34,7 @@ public class StepActionSuccess : StepShowInfoModal
 
         showInfo = null;
 
-        bz.SetCurrentStep(nextStep);
+        tutorialEvent.SetCurrentStep(nextStep);
 
         yield return null;
     }

@@ -17,7 +17,7 @@ public class StepFinalInfo : StepShowInfoModal {
     public override void Activate(GameEvent gameEvent)
     {
 		base.Activate(gameEvent);
-		bz.SetTutorialInfoMiddleSprite(null);
+		tutorialEvent.SetTutorialInfoMiddleSprite(null);
 		showInfo = StartCoroutine(ShowInfo());
 		StartCoroutine(WaitAndFade());
 	}	
@@ -44,7 +44,7 @@ public class StepFinalInfo : StepShowInfoModal {
 	{
 		yield return new WaitForSeconds(CommonShortMessageDuration);
 		showInfo = null;
-		bz.SetTutorialInfoMiddleSprite(centerInfoSprite);
+		tutorialEvent.SetTutorialInfoMiddleSprite(centerInfoSprite);
 		yield return null;
 	}
 
@@ -53,7 +53,7 @@ public class StepFinalInfo : StepShowInfoModal {
 		// A duration under one second gives a negative wait, which starts the fade on the next
 		// frame.
 		yield return new WaitForSeconds(CommonShortMessageDuration-1.0f);
-		bz.TutorialInfoFadeStart(0.745098043f, 1f);
+		tutorialEvent.TutorialInfoFadeStart(0.745098043f, 1f);
 		yield return null;
 	}
 }

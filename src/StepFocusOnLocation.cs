@@ -19,7 +19,7 @@ public class StepFocusOnLocation : GameEventTutorialStep
         if (LocationID >= 0)
         {
 
-            LocationView targetLocation = bz.FindLocationView(LocationID);
+            LocationView targetLocation = tutorialEvent.FindLocationView(LocationID);
 
             UnityPlayersController playerController = Singleton<UnityPlayersController>.GetInstance();
             UnityPlayerControllerImpl controller = playerController.__GetUnityPlayerControllerImpl(0);
@@ -41,7 +41,7 @@ public class StepFocusOnLocation : GameEventTutorialStep
             }
 
 
-            bz.SetCurrentStep(nextStep);
+            tutorialEvent.SetCurrentStep(nextStep);
         }
     }
 
@@ -50,7 +50,7 @@ public class StepFocusOnLocation : GameEventTutorialStep
         if (LocationID >= 0)
         {
 
-            LocationView targetLocation = bz.FindLocationView(LocationID);
+            LocationView targetLocation = tutorialEvent.FindLocationView(LocationID);
 
             if (!playerController.IsActive())
             {
@@ -60,7 +60,7 @@ public class StepFocusOnLocation : GameEventTutorialStep
             playerController.LocationSelected(targetLocation, false);
             targetLocation.SetSelected(true);
 
-            bz.SetCurrentStep(nextStep);
+            tutorialEvent.SetCurrentStep(nextStep);
 
         }
     }
@@ -73,7 +73,7 @@ public class StepFocusOnLocation : GameEventTutorialStep
         if (LocationID >= 0)
         {
 
-            LocationView targetLocation = bz.FindLocationView(LocationID);
+            LocationView targetLocation = tutorialEvent.FindLocationView(LocationID);
 
             if (!playerController.IsActive())
             {
@@ -83,7 +83,7 @@ public class StepFocusOnLocation : GameEventTutorialStep
             playerController.LocationSelected(targetLocation, false);
             targetLocation.SetSelected(true);
 
-            bz.SetCurrentStep(nextStep);
+            tutorialEvent.SetCurrentStep(nextStep);
 
         }
     }
