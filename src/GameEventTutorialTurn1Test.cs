@@ -43,9 +43,9 @@ using Zalronex.HexTactics.Core;
             // State 0 means waiting for the pawn on LocationIDPawn.
             State = 0;
            
-            var ourSpawnOutput = FindLocationView(LocationIDPawn);
+            var pawnLocationView = FindLocationView(LocationIDPawn);
             // Throws if LocationIDPawn matches no cell.
-            ourSpawnOutput.SetTutorialIndicator(true);
+            pawnLocationView.SetTutorialIndicator(true);
         }
 
         /// <summary>
@@ -79,8 +79,8 @@ using Zalronex.HexTactics.Core;
             {
                 if (pawn.Location.LocationId == LocationIDPawn)
                 {
-                    var ourSpawnOutput = FindLocationView(LocationIDPawn);
-                    ourSpawnOutput.SetTutorialIndicator(false);
+                    var pawnLocationView = FindLocationView(LocationIDPawn);
+                    pawnLocationView.SetTutorialIndicator(false);
                     // State 2 stops a repeated selection from restarting the coroutines.
                     State = 2;
                     
