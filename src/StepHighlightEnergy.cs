@@ -17,8 +17,8 @@ using Zalronex.HexTactics.View;
             // A null array throws here; an empty array marks nothing.
             foreach (int crystalLocationID in CrystalsLocationID)
             {
-                var locationView1 = tutorialEvent.FindLocationView(crystalLocationID);
-                locationView1.SetTutorialIndicator(true);
+                var crystalLocationView = tutorialEvent.FindLocationView(crystalLocationID);
+                crystalLocationView.SetTutorialIndicator(true);
             }
         }
 
@@ -29,8 +29,8 @@ using Zalronex.HexTactics.View;
             // Each cell is looked up again on exit rather than cached, so ids must still resolve.
             foreach (int crystalLocationID in CrystalsLocationID)
             {
-                var locationView1 = tutorialEvent.FindLocationView(crystalLocationID);
-                locationView1.SetTutorialIndicator(false);
+                var crystalLocationView = tutorialEvent.FindLocationView(crystalLocationID);
+                crystalLocationView.SetTutorialIndicator(false);
             }
         }
     }
