@@ -51,7 +51,6 @@ using Zalronex.HexTactics.View;
             }
 
             var playerActivationView = PlayerActivationView.GetInstance();
-            playerActivationView = PlayerActivationView.GetInstance();
             playerActivationView.RemoveTutorialIndicator(ActionToHighlight);
         }
 
