@@ -61,8 +61,6 @@ public class TutorialInfoFade : MonoBehaviour
         myImageColor.a = 0.0f;
         myImage.color = myImageColor;
 
-        var opacityDiff = opacity;
-
         var tm = 0.0f;
         while (tm < duration)
         {
