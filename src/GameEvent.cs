@@ -213,9 +213,7 @@ public class GameEvent : MonoBehaviour
             }
         }
 
-        LocationView targetLocation = worldGen.FindLocation(locationID);
-
-        return targetLocation;
+        return worldGen.FindLocation(locationID);
     }
 
     public void SetTutorialText(string newTutorialText)
