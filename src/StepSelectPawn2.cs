@@ -36,7 +36,6 @@ using Zalronex.HexTactics.View;
         /// </summary>
         public override bool TrySelected(Unit pawn)
         {
-            var result = pawn.Location.LocationId == LocationIDPawn;
-            return result;
+            return pawn.Location.LocationId == LocationIDPawn;
         }
     }
