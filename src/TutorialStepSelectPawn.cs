@@ -9,7 +9,7 @@ using Zalronex.HexTactics.View;
 public class TutorialStepSelectPawn : GameEventTutorialStep
 {
     /// <summary>
-    /// Not set by any code shown here.
+    /// Not set by any code.
     /// </summary>
     protected GameEvent parentEvent;
 }
