@@ -157,10 +157,9 @@ namespace Zalronex.HexTactics.View
 		public bool IsSwitchWinCheatCodeCombinationPressed(int controllerNumber)
 		{
 			// True only while B, L, R, Y, Right and Down are all held on that pad.
-			bool winIng = m_NpadStates[controllerNumber].GetButton(NpadButton.B) && m_NpadStates[controllerNumber].GetButton(NpadButton.L) &&
+			return m_NpadStates[controllerNumber].GetButton(NpadButton.B) && m_NpadStates[controllerNumber].GetButton(NpadButton.L) &&
 			m_NpadStates[controllerNumber].GetButton(NpadButton.R) && m_NpadStates[controllerNumber].GetButton(NpadButton.Y) &&
 			m_NpadStates[controllerNumber].GetButton(NpadButton.Right) && m_NpadStates[controllerNumber].GetButton(NpadButton.Down);
-			return winIng;
         }
 
 
