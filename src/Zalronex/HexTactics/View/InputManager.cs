@@ -193,10 +193,10 @@ namespace Zalronex.HexTactics.View
 					.AddMapping(EHLInputActions.AxisVertical, LLInputActions.AxisVertical_p0)
 					.AddMapping(EHLInputActions.Pass, LLInputActions.Pass_p0)
                     .AddMapping(EHLInputActions.Stop, LLInputActions.Stop_p0)
-					.AddInputIcon(EHLInputActions.Accept, "controls_strzalka_prawa")
-					.AddInputIcon(EHLInputActions.Cancel, "controls_strzalka_dol")
-					.AddInputIcon(EHLInputActions.Pass, "controls_strzalka_gora")
-					.AddInputIcon(EHLInputActions.Exit, "controls_minus");
+					.AddInputIcon(EHLInputActions.Accept, InputIconName.ICON_RIGHT)
+					.AddInputIcon(EHLInputActions.Cancel, InputIconName.ICON_DOWN)
+					.AddInputIcon(EHLInputActions.Pass, InputIconName.ICON_UP)
+					.AddInputIcon(EHLInputActions.Exit, InputIconName.ICON_MINUS);
 					
 
 				InputController p1 = new InputController()
@@ -207,10 +207,10 @@ namespace Zalronex.HexTactics.View
 					.AddMapping(EHLInputActions.AxisVertical, LLInputActions.AxisVertical_p1)
 					.AddMapping(EHLInputActions.Pass, LLInputActions.Pass_p1)
                     .AddMapping(EHLInputActions.Stop, LLInputActions.Stop_p1)
-					.AddInputIcon(EHLInputActions.Accept, "controls_a")
-					.AddInputIcon(EHLInputActions.Cancel, "contorls_b")
-					.AddInputIcon(EHLInputActions.Pass, "controls_x")
-					.AddInputIcon(EHLInputActions.Exit, "controls_plus");
+					.AddInputIcon(EHLInputActions.Accept, InputIconName.ICON_A)
+					.AddInputIcon(EHLInputActions.Cancel, InputIconName.ICON_B)
+					.AddInputIcon(EHLInputActions.Pass, InputIconName.ICON_X)
+					.AddInputIcon(EHLInputActions.Exit, InputIconName.ICON_PLUS);
 
 				m_Controllers.Add(p0);
 				m_Controllers.Add(p1);
@@ -232,10 +232,10 @@ namespace Zalronex.HexTactics.View
 					.AddMapping(EHLInputActions.AxisVertical, LLInputActions.AxisVertical_p1)
 					.AddMapping(EHLInputActions.Pass, LLInputActions.Pass_p0)
 					.AddMapping(EHLInputActions.Pass, LLInputActions.Pass_p1)
-					.AddInputIcon(EHLInputActions.Accept, "controls_a")
-					.AddInputIcon(EHLInputActions.Cancel, "contorls_b")
-					.AddInputIcon(EHLInputActions.Pass, "controls_x")
-					.AddInputIcon(EHLInputActions.Exit, "controls_plus");
+					.AddInputIcon(EHLInputActions.Accept, InputIconName.ICON_A)
+					.AddInputIcon(EHLInputActions.Cancel, InputIconName.ICON_B)
+					.AddInputIcon(EHLInputActions.Pass, InputIconName.ICON_X)
+					.AddInputIcon(EHLInputActions.Exit, InputIconName.ICON_PLUS);
 				
 				m_Controllers.Add(p0);
 			}
