@@ -355,12 +355,12 @@ namespace Zalronex.HexTactics.View
             // scaled to 0.1.
             Vector3 dirCross = new Vector3(directionVector.y, 0, -directionVector.x).normalized * 0.1f;
 
-            var things = Physics.RaycastAll(currentLocation.transform.position, dir, 10);
-            var thingsCross = Physics.RaycastAll(currentLocation.transform.position + dirCross, dir, 10);
+            var hits = Physics.RaycastAll(currentLocation.transform.position, dir, 10);
+            var hitsCross = Physics.RaycastAll(currentLocation.transform.position + dirCross, dir, 10);
 
-            var all = new RaycastHit[things.Length + thingsCross.Length];
-            things.CopyTo(all, 0);
-            thingsCross.CopyTo(all, things.Length);
+            var all = new RaycastHit[hits.Length + hitsCross.Length];
+            hits.CopyTo(all, 0);
+            hitsCross.CopyTo(all, hits.Length);
 
             float bestDist = float.PositiveInfinity;
             LocationView bestLocation = null;
@@ -448,14 +448,14 @@ namespace Zalronex.HexTactics.View
                 return;
             }
 
-            // The axis names are swapped on purpose: the horizontal axis gives the x (screen
-            // right) part and the vertical axis gives the z part of the direction.
-            float vertical = m_InputController.GetAxis(EHLInputActions.AxisHorizontal);
-            float horizontal = m_InputController.GetAxis(EHLInputActions.AxisVertical);
+            // The horizontal axis gives the x (screen right) part and the vertical axis gives the
+            // z part of the direction.
+            float horizontal = m_InputController.GetAxis(EHLInputActions.AxisHorizontal);
+            float vertical = m_InputController.GetAxis(EHLInputActions.AxisVertical);
             // Dead zone of 0.1 on each axis.
-            if (Mathf.Abs(vertical) > 0.1f || Mathf.Abs(horizontal) > 0.1f)
+            if (Mathf.Abs(horizontal) > 0.1f || Mathf.Abs(vertical) > 0.1f)
             {
-                ChangeSelection(GetClosestNeighbourInDirection(new Vector2(vertical, horizontal), m_CurrentSelection));
+                ChangeSelection(GetClosestNeighbourInDirection(new Vector2(horizontal, vertical), m_CurrentSelection));
                 m_TimeToNextSelectionChange = ViewGlobalParams.GetInstance().Params.InputViewParams.MaxTimeToChangeSelection;
             }
             else
