@@ -262,7 +262,7 @@ namespace Zalronex.HexTactics.View
                 Core.Unit unit = (Core.Unit) pawn;
                 // The result is unused here. The call still looks up the unit's spawned view.
                 UnitView unitView = Zalronex.Core.Singleton<PawnsFactory>.GetInstance().GetSpawnedUnit(unit);
-                if(unit.Level == 5 && m_UnitLifesView != null)
+                if(unit.Level == Core.Unit.MAX_LEVEL && m_UnitLifesView != null)
                 {
                     m_UnitLifesView.ShowLifes(unit);
                 }
@@ -308,9 +308,9 @@ namespace Zalronex.HexTactics.View
             PawnInside = pawn;
             OnPawnAdded.Invoke( this, pawn );
 
-            BasePawnView unit = Zalronex.Core.Singleton<PawnsFactory>.GetInstance().GetSpawnedPawn( pawn.PawnId );
-            unit.transform.parent = transform;
-            unit.transform.localPosition = Vector3.zero;
+            BasePawnView pawnView = Zalronex.Core.Singleton<PawnsFactory>.GetInstance().GetSpawnedPawn( pawn.PawnId );
+            pawnView.transform.parent = transform;
+            pawnView.transform.localPosition = Vector3.zero;
         }
 
         /// <summary>
