@@ -131,7 +131,7 @@ namespace Zalronex.HexTactics.View
 
             // Difficulty 0 gives "SINGLE PLAYER - EASY", and every other value gives the normal
             // label.
-            label += (int)Singleton<GlobalGameController>.GetInstance().m_CampaignDifficultySetting == 0 ? " - " + m_EasyLabel : " - " + m_NormalLabel;
+            label += Singleton<GlobalGameController>.GetInstance().m_CampaignDifficultySetting == MainMenu_SinglePlayerState.ESingleMode.EASY ? " - " + m_EasyLabel : " - " + m_NormalLabel;
             m_LabelObject.text = label;
 
             this.SelectLastPlayedLevel();
@@ -359,12 +359,12 @@ namespace Zalronex.HexTactics.View
             }
             PortablePlayerPrefs.PlayerPrefs.SetString("LastPlayedLevel", levelIndex.ToString());
             Singleton<GlobalGameController>.GetInstance().m_FinalCampaignLevel =
-                    levelIndex >= m_Levels.Length - 1 ? true : false;
+                    levelIndex >= m_Levels.Length - 1;
 
             Singleton<GlobalGameController>.GetInstance().m_IsCampaign = true;
             Singleton<GlobalGameController>.GetInstance().m_CampaignLevelIndex = levelIndex;
-            // A side value of 0 gives player id 1, and every other value gives 0.
-            Singleton<GlobalGameController>.GetInstance().m_CampaignPlayerId = (int)m_Levels[levelIndex].playerSide == 0 ? 1 : 0;
+            // The BLUE side gives player id 1, and every other side gives 0.
+            Singleton<GlobalGameController>.GetInstance().m_CampaignPlayerId = m_Levels[levelIndex].playerSide == CampaignLevelInfo.EPlayerSide.BLUE ? 1 : 0;
 
             var settings = new GameRunnerSettings();
 
