@@ -187,11 +187,10 @@ namespace Zalronex.HexTactics.View
         private void CreateLevels(int pageNum, CampaignLevelPage page)
         {
             var startIndex = pageNum * m_LevelsPerPage;
-            // This is an end index, not a count. Every page always gets exactly m_LevelsPerPage
-            // panel objects.
-            var levelCount = startIndex + m_LevelsPerPage;
+            // Every page always gets exactly m_LevelsPerPage panel objects.
+            var endIndex = startIndex + m_LevelsPerPage;
 
-            for (int levelId = startIndex; levelId < levelCount; levelId++)
+            for (int levelId = startIndex; levelId < endIndex; levelId++)
             {
                 // Slots 0 to 2 within a page go in the first row, and slots 3 to 5 in the second.
                 var parentRowTransform = (levelId - startIndex) > (m_RowLength - 1) ? page.m_Row2.transform : page.m_Row1.transform;
@@ -292,9 +291,7 @@ namespace Zalronex.HexTactics.View
         private float GetTargetPageOffset(int targetPage)
         {
             var rectTransform = m_Pages[targetPage].GetComponent<RectTransform>();
-            var currentPageOffset = targetPage * rectTransform.rect.width;
-
-            return currentPageOffset;
+            return targetPage * rectTransform.rect.width;
         }
 
         private IEnumerator SlidePageCoroutine(int targetPage, bool dontReselectPanel = false)
