@@ -39,8 +39,7 @@ namespace Zalronex.HexTactics.View
                 m_Locations = new List<LocationView>();
             }
 
-            LocationView locationView = null;
-            locationView = Instantiate(m_LocationPrefab, positon, rotation, m_LocationsRoot);
+            LocationView locationView = Instantiate(m_LocationPrefab, positon, rotation, m_LocationsRoot);
             locationView.transform.parent = m_LocationsRoot;
             locationView.transform.position = positon;
             locationView.transform.rotation = rotation;

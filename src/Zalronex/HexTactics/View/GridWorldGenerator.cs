@@ -33,7 +33,6 @@ namespace Zalronex.HexTactics.View
             // list.
             Clear();
 
-            Transform parent = transform;
             // The offset uses size, not size times step. With 7, 5 and step 1.1, x runs from -3.5
             // to 3.1 (-3.5 + 6 * 1.1).
             Vector3 startPosition = new Vector3(-m_XSize / 2.0f, 0, -m_YSize / 2.0f);

@@ -36,8 +36,6 @@ namespace Zalronex.HexTactics.View
 
 			DictionaryOnList<int, int> locationMap = new DictionaryOnList<int, int>();
 
-			Transform parent = transform;
-
 			Vector3 center = Vector3.zero;
 			float gridAspectRatio = Mathf.Sqrt(3f) / 2f;
 
@@ -114,8 +112,7 @@ namespace Zalronex.HexTactics.View
 		private int GenerateHash(Vector3 v)
 		{
 			int b = 2 * m_Size + 3;
-			int x = (int)((v.x * b * b) + (v.y * b) + v.z);
-			return x;
+			return (int)((v.x * b * b) + (v.y * b) + v.z);
 		}
 
 		private int GenerateId(int x, int y)
