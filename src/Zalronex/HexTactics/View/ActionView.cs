@@ -43,8 +43,6 @@ namespace Zalronex.HexTactics.View
                 }
             });
 
-            var players = game.PlayersManager.Players;
-
             m_EventBinder.Bind<Player>(game.Events.OnTurnStarted, HandlePlayerActivated);
 
             // Only Move depends on the selected unit, so only Move follows turn state changes.
@@ -57,9 +55,7 @@ namespace Zalronex.HexTactics.View
         private void HandleTurnStateChanged(UnityPlayerControllerImpl controller)
         {
             // With no source unit selected, Move stays disabled.
-            var move = controller.SrcUnit != null && controller.SrcUnit.IsMovable;
-
-            this.Enabled = move;
+            this.Enabled = controller.SrcUnit != null && controller.SrcUnit.IsMovable;
         }
 
         private void HandleActionsInTurnChanged(Player player, int newVal)

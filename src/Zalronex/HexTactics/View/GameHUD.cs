@@ -123,7 +123,6 @@ namespace Zalronex.HexTactics.View
 
         private static void LeaveConfirmLoaded(UIPanel panel)
         {
-            var leaveGameConfirmPanel = panel as LeaveGameConfirmPanel;
         }
 
         public void UI_TutorialAMenu()
