@@ -62,8 +62,7 @@ namespace Zalronex.HexTactics.View
 
             LocationSelector ls = GameRunner.GetInstance().GetActivePlayerUnityController().LocationSelector;
 
-            Color defaultC = ViewGlobalParams.GetInstance().Params.LocationViewParams.LocationDefaultColor;
-            Color col = defaultC;
+            Color col = ViewGlobalParams.GetInstance().Params.LocationViewParams.LocationDefaultColor;
 
             // A tutorial indicator overrides all other states with green.
             if(m_LocationView.HasState(LocationView.ELocationState.TutorialIndicator))
