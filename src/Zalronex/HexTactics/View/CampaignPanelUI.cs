@@ -131,7 +131,7 @@ namespace Zalronex.HexTactics.View
 
             // Difficulty 0 gives "SINGLE PLAYER - EASY", and every other value gives the normal
             // label.
-            label += (int)Singleton<GlobalGameController>.GetInstance().m_CampaignDifficultySetting == 0 ? " - " + m_EasyLabel : " - " + m_NormalLabel;
+            label += Singleton<GlobalGameController>.GetInstance().m_CampaignDifficultySetting == MainMenu_SinglePlayerState.ESingleMode.EASY ? " - " + m_EasyLabel : " - " + m_NormalLabel;
             m_LabelObject.text = label;
 
             this.SelectLastPlayedLevel();
@@ -187,11 +187,10 @@ namespace Zalronex.HexTactics.View
         private void CreateLevels(int pageNum, CampaignLevelPage page)
         {
             var startIndex = pageNum * m_LevelsPerPage;
-            // This is an end index, not a count. Every page always gets exactly m_LevelsPerPage
-            // panel objects.
-            var levelCount = startIndex + m_LevelsPerPage;
+            // Every page always gets exactly m_LevelsPerPage panel objects.
+            var endIndex = startIndex + m_LevelsPerPage;
 
-            for (int levelId = startIndex; levelId < levelCount; levelId++)
+            for (int levelId = startIndex; levelId < endIndex; levelId++)
             {
                 // Slots 0 to 2 within a page go in the first row, and slots 3 to 5 in the second.
                 var parentRowTransform = (levelId - startIndex) > (m_RowLength - 1) ? page.m_Row2.transform : page.m_Row1.transform;
@@ -292,9 +291,7 @@ namespace Zalronex.HexTactics.View
         private float GetTargetPageOffset(int targetPage)
         {
             var rectTransform = m_Pages[targetPage].GetComponent<RectTransform>();
-            var currentPageOffset = targetPage * rectTransform.rect.width;
-
-            return currentPageOffset;
+            return targetPage * rectTransform.rect.width;
         }
 
         private IEnumerator SlidePageCoroutine(int targetPage, bool dontReselectPanel = false)
@@ -359,12 +356,12 @@ namespace Zalronex.HexTactics.View
             }
             PortablePlayerPrefs.PlayerPrefs.SetString("LastPlayedLevel", levelIndex.ToString());
             Singleton<GlobalGameController>.GetInstance().m_FinalCampaignLevel =
-                    levelIndex >= m_Levels.Length - 1 ? true : false;
+                    levelIndex >= m_Levels.Length - 1;
 
             Singleton<GlobalGameController>.GetInstance().m_IsCampaign = true;
             Singleton<GlobalGameController>.GetInstance().m_CampaignLevelIndex = levelIndex;
-            // A side value of 0 gives player id 1, and every other value gives 0.
-            Singleton<GlobalGameController>.GetInstance().m_CampaignPlayerId = (int)m_Levels[levelIndex].playerSide == 0 ? 1 : 0;
+            // The BLUE side gives player id 1, and every other side gives 0.
+            Singleton<GlobalGameController>.GetInstance().m_CampaignPlayerId = m_Levels[levelIndex].playerSide == CampaignLevelInfo.EPlayerSide.BLUE ? 1 : 0;
 
             var settings = new GameRunnerSettings();
 

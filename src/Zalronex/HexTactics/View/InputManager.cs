@@ -157,10 +157,9 @@ namespace Zalronex.HexTactics.View
 		public bool IsSwitchWinCheatCodeCombinationPressed(int controllerNumber)
 		{
 			// True only while B, L, R, Y, Right and Down are all held on that pad.
-			bool winIng = m_NpadStates[controllerNumber].GetButton(NpadButton.B) && m_NpadStates[controllerNumber].GetButton(NpadButton.L) &&
+			return m_NpadStates[controllerNumber].GetButton(NpadButton.B) && m_NpadStates[controllerNumber].GetButton(NpadButton.L) &&
 			m_NpadStates[controllerNumber].GetButton(NpadButton.R) && m_NpadStates[controllerNumber].GetButton(NpadButton.Y) &&
 			m_NpadStates[controllerNumber].GetButton(NpadButton.Right) && m_NpadStates[controllerNumber].GetButton(NpadButton.Down);
-			return winIng;
         }
 
 
@@ -194,10 +193,10 @@ namespace Zalronex.HexTactics.View
 					.AddMapping(EHLInputActions.AxisVertical, LLInputActions.AxisVertical_p0)
 					.AddMapping(EHLInputActions.Pass, LLInputActions.Pass_p0)
                     .AddMapping(EHLInputActions.Stop, LLInputActions.Stop_p0)
-					.AddInputIcon(EHLInputActions.Accept, "controls_strzalka_prawa")
-					.AddInputIcon(EHLInputActions.Cancel, "controls_strzalka_dol")
-					.AddInputIcon(EHLInputActions.Pass, "controls_strzalka_gora")
-					.AddInputIcon(EHLInputActions.Exit, "controls_minus");
+					.AddInputIcon(EHLInputActions.Accept, InputIconName.ICON_RIGHT)
+					.AddInputIcon(EHLInputActions.Cancel, InputIconName.ICON_DOWN)
+					.AddInputIcon(EHLInputActions.Pass, InputIconName.ICON_UP)
+					.AddInputIcon(EHLInputActions.Exit, InputIconName.ICON_MINUS);
 					
 
 				InputController p1 = new InputController()
@@ -208,10 +207,10 @@ namespace Zalronex.HexTactics.View
 					.AddMapping(EHLInputActions.AxisVertical, LLInputActions.AxisVertical_p1)
 					.AddMapping(EHLInputActions.Pass, LLInputActions.Pass_p1)
                     .AddMapping(EHLInputActions.Stop, LLInputActions.Stop_p1)
-					.AddInputIcon(EHLInputActions.Accept, "controls_a")
-					.AddInputIcon(EHLInputActions.Cancel, "contorls_b")
-					.AddInputIcon(EHLInputActions.Pass, "controls_x")
-					.AddInputIcon(EHLInputActions.Exit, "controls_plus");
+					.AddInputIcon(EHLInputActions.Accept, InputIconName.ICON_A)
+					.AddInputIcon(EHLInputActions.Cancel, InputIconName.ICON_B)
+					.AddInputIcon(EHLInputActions.Pass, InputIconName.ICON_X)
+					.AddInputIcon(EHLInputActions.Exit, InputIconName.ICON_PLUS);
 
 				m_Controllers.Add(p0);
 				m_Controllers.Add(p1);
@@ -233,10 +232,10 @@ namespace Zalronex.HexTactics.View
 					.AddMapping(EHLInputActions.AxisVertical, LLInputActions.AxisVertical_p1)
 					.AddMapping(EHLInputActions.Pass, LLInputActions.Pass_p0)
 					.AddMapping(EHLInputActions.Pass, LLInputActions.Pass_p1)
-					.AddInputIcon(EHLInputActions.Accept, "controls_a")
-					.AddInputIcon(EHLInputActions.Cancel, "contorls_b")
-					.AddInputIcon(EHLInputActions.Pass, "controls_x")
-					.AddInputIcon(EHLInputActions.Exit, "controls_plus");
+					.AddInputIcon(EHLInputActions.Accept, InputIconName.ICON_A)
+					.AddInputIcon(EHLInputActions.Cancel, InputIconName.ICON_B)
+					.AddInputIcon(EHLInputActions.Pass, InputIconName.ICON_X)
+					.AddInputIcon(EHLInputActions.Exit, InputIconName.ICON_PLUS);
 				
 				m_Controllers.Add(p0);
 			}
