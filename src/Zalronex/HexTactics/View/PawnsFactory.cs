@@ -27,7 +27,7 @@ namespace Zalronex.HexTactics.View {
 		#endregion // Private and Protected
 
 		public BasePawnView GetSpawnedPawn(int pawnId) {
-			return m_SpawnedPawns[pawnId] as BasePawnView;
+			return m_SpawnedPawns[pawnId];
 		}
 
 		public UnitView GetSpawnedUnit(Unit unit) {
