@@ -50,12 +50,12 @@ namespace Zalronex.HexTactics.View {
 		}
 
 		public void DestroySpawnedUnit(Unit unit) {
-			BasePawnView pooledUnit = null;
-			if (m_SpawnedPawns.TryGetValue(unit.PawnId, out pooledUnit)) {
+			BasePawnView unitView = null;
+			if (m_SpawnedPawns.TryGetValue(unit.PawnId, out unitView)) {
 				// Removed from the map first so later lookups never return the destroyed view; a
 				// unit never spawned is ignored.
 				m_SpawnedPawns.Remove(unit.PawnId);
-				Destroy(pooledUnit.gameObject);
+				Destroy(unitView.gameObject);
 			}
 		}
 
