@@ -281,11 +281,9 @@ namespace Zalronex.HexTactics.View
                 if (m_ColorOverrides.Contains(m_GraphicsToChangeColor[i])) continue;
                 if (m_GraphicsToChangeColor[i] == null) continue;
                 Graphic graphic = m_GraphicsToChangeColor[i];
-                Color graphicColor = m_GraphicsToChangeColor[i].color;
-                graphicColor = color;
+                Color graphicColor = color;
 
-                Graphic g = m_GraphicsToChangeColor[i];
-                if (m_ColorOverrides.Contains(g))
+                if (m_ColorOverrides.Contains(graphic))
                 {
                     graphicColor = m_TutorialColor;
                 }
