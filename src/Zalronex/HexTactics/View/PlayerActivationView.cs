@@ -238,10 +238,10 @@ namespace Zalronex.HexTactics.View
             for (int i = 0; i < objectsToHighlight.Length; i++)
             {
                 string objectToFind = objectsToHighlight[i];
-                Transform gameObject = m_GameHUD.transform.Find(objectToFind);
-                if (gameObject != null)
+                Transform foundObject = m_GameHUD.transform.Find(objectToFind);
+                if (foundObject != null)
                 {
-                    Graphic objectToHighlightColorOf = gameObject.GetComponent<Graphic>();
+                    Graphic objectToHighlightColorOf = foundObject.GetComponent<Graphic>();
                     if (objectToHighlightColorOf != null)
                     {
                         coloredObjects.Add(objectToHighlightColorOf);
