@@ -88,8 +88,7 @@ namespace Zalronex.HexTactics.View
 
 		private bool AllowMoveEventProcessing(float time)
 		{
-			bool allow = time > m_NextAction;
-			return allow;
+			return time > m_NextAction;
 		}
 
 
