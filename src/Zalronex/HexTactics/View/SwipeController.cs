@@ -141,7 +141,7 @@ namespace Zalronex.HexTactics.View
 
             if (Input.GetMouseButtonUp(0))
             {
-                OnTouchStationary();
+                OnTouchEnded();
                 m_SwipeEventInvoked = false;
             }
 
@@ -288,7 +288,7 @@ namespace Zalronex.HexTactics.View
             m_TouchStartTime = Time.time;
         }
 
-        void OnTouchStationary()
+        void OnTouchEnded()
         {
             m_SwipeInProgress = false;
         }
