@@ -71,7 +71,7 @@ namespace Zalronex.HexTactics.View
         private void UpdateLifes()
         {
             // Only level 5 units fly and show their lifes on the parent location.
-            if (m_Unit.Level != 5)
+            if (m_Unit.Level != Unit.MAX_LEVEL)
                 return;
 
             m_FlyController.StartFly();
