@@ -47,7 +47,7 @@ namespace Zalronex.HexTactics.View
             {
                 Player1Controller = EPlayerControllerType.HumanController,
                 Player2Controller = EPlayerControllerType.HumanController,
-                WorldName = "GridWorld"
+                WorldName = GameConsts.GridWorldScene
             };
 
             // Goes through the single-player request event, so GlobalGameController starts both

@@ -64,7 +64,7 @@ namespace Zalronex.HexTactics.View
             base.OnEnter();
             // The screen is chosen only after the MainMenu scene has loaded, so its panel opens in
             // that scene.
-            Singleton<Zalronex.Core.SceneManager>.GetInstance().LoadScene("MainMenu", MainMenuSceneLoaded,false);
+            Singleton<Zalronex.Core.SceneManager>.GetInstance().LoadScene(GameConsts.MainMenuScene, MainMenuSceneLoaded,false);
         }
 
         // -----------------------------------------------------------------
