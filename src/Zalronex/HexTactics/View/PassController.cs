@@ -41,7 +41,7 @@ namespace Zalronex.HexTactics.View
         private bool IsPlayerAI(Player player)
         {
             // Either AI controller type counts as AI.
-            return player.Controller is SmartAIPlayerController || player.Controller as AIRandomPlayerController != null;
+            return player.Controller is SmartAIPlayerController || player.Controller is AIRandomPlayerController;
         }
 
         private void HandleTurnStarted(Player player)
