@@ -43,7 +43,7 @@ namespace Zalronex.HexTactics.View
 
         public Color LocationDetailsColor;
         /// <summary>
-        /// Detail colours per player, presumably indexed by player.
+        /// Detail colours per player, indexed by PlayerId.
         /// </summary>
         public Color[] LocationDetailsColorForPlayer;
 
