@@ -34,10 +34,10 @@ namespace Zalronex.HexTactics.View
         public System.Array m_PlayersEnum = System.Enum.GetValues(typeof(EPlayerControllerType));
 
         private readonly string[] m_WorldsScenes = new[] {
-            "GridWorld",
-            "HexWorld",
-            "GridWorld_4",
-            "HexWorld_4"
+            GameConsts.GridWorldScene,
+            GameConsts.HexWorldScene,
+            GameConsts.GridWorldScene_4,
+            GameConsts.HexWorldScene_4
         };
 
         public Event OnBackRequested = new Event();
