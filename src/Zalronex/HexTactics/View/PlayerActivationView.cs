@@ -238,10 +238,10 @@ namespace Zalronex.HexTactics.View
             for (int i = 0; i < objectsToHighlight.Length; i++)
             {
                 string objectToFind = objectsToHighlight[i];
-                Transform gameObject = m_GameHUD.transform.Find(objectToFind);
-                if (gameObject != null)
+                Transform foundObject = m_GameHUD.transform.Find(objectToFind);
+                if (foundObject != null)
                 {
-                    Graphic objectToHighlightColorOf = gameObject.GetComponent<Graphic>();
+                    Graphic objectToHighlightColorOf = foundObject.GetComponent<Graphic>();
                     if (objectToHighlightColorOf != null)
                     {
                         coloredObjects.Add(objectToHighlightColorOf);
@@ -281,11 +281,9 @@ namespace Zalronex.HexTactics.View
                 if (m_ColorOverrides.Contains(m_GraphicsToChangeColor[i])) continue;
                 if (m_GraphicsToChangeColor[i] == null) continue;
                 Graphic graphic = m_GraphicsToChangeColor[i];
-                Color graphicColor = m_GraphicsToChangeColor[i].color;
-                graphicColor = color;
+                Color graphicColor = color;
 
-                Graphic g = m_GraphicsToChangeColor[i];
-                if (m_ColorOverrides.Contains(g))
+                if (m_ColorOverrides.Contains(graphic))
                 {
                     graphicColor = m_TutorialColor;
                 }
