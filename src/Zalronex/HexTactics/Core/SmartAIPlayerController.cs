@@ -99,7 +99,7 @@ namespace Zalronex.HexTactics.Core {
 		/// przy dostepie do stanu gry oraz skomplikowana synchornizacja przy korzystaniu z tych samych obiektow kilku instancji klas klasy. Z tego powodu
 		/// arytmetyka zostala w tym przypadku wydzielona do osobnego watku sterujacego przeplywem wykonania w trybie asynchronicznym.
 		/// <para>Rozwiazanie: </para>
-		/// By wydzielic arytmetyke do osobnego watku zmieniona zostala gromadz??ca zadania w plan na sztywnych pozycjah typu program na strukturę grafu,
+		/// By wydzielic arytmetyke do osobnego watku zmieniona zostala gromadząca zadania w plan na sztywnych pozycjah typu program na strukturę grafu,
 		/// w ktorym kazdy wykonania rozwazane sa wszystkie rozwazone warianty ruchu po danej czynnosci.
 		///  
 		/// </summary>
