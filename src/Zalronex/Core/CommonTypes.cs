@@ -29,18 +29,6 @@ namespace Zalronex.Core
 	}
 }
 
-namespace Zalronex.HexTactics.View
-{
-	/// <summary>
-	/// Seat of a player; the value is the index into the controllers of a saved game.
-	/// </summary>
-	public enum EPlayerId
-	{
-		Player1 = 0,
-		Player2
-	}
-}
-
 // Namespaces that files import but that hold nothing of their own.
 namespace Zalronex.Tutorial { }
 namespace Zalronex.HexTactics.Visuals { }
