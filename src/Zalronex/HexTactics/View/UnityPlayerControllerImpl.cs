@@ -372,7 +372,7 @@ namespace Zalronex.HexTactics.View
         }
 
         /// <summary>
-        /// A controller is free until Initialize gives it a player. Nothing shown here clears it
+        /// A controller is free until Initialize gives it a player. Nothing clears it
         /// again.
         /// </summary>
         public bool IsFree { get { return PlayerController == null; } }
