@@ -81,12 +81,9 @@ namespace Zalronex.HexTactics.View
             if(face == null || !m_EnergyMarkersInstances.ContainsKey(face))
                 return;
 
-            if(face != null)
-            {
-                face.SetColor(-1);
-                GameObject.Destroy(m_EnergyMarkersInstances[face]);
-                m_EnergyMarkersInstances.Remove(face);
-            }
+            face.SetColor(-1);
+            GameObject.Destroy(m_EnergyMarkersInstances[face]);
+            m_EnergyMarkersInstances.Remove(face);
         }
 
 
